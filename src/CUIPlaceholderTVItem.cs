@@ -1,0 +1,13 @@
+namespace EvnoTec.ZaldeLix.Customization
+{
+  /// <summary>
+  /// Placeholder for lazy loaded items.
+  /// </summary>
+  internal class CUIPlaceholderTVItem : CUITVItem
+  {
+    internal CUIPlaceholderTVItem()
+    {
+      Header = "*";
+    }
+  }
+}
