@@ -42,6 +42,8 @@ namespace EvnoTec.ZaldeLix.Customization
         public CustomizationSection(string fileName, bool readOnly, bool showMessageBox)
         {
             ((ElementBase)this).CustomizationSection = this;
+            if (!File.Exists(fileName) && HostServices != null)
+                fileName = HostServices.FindFile(Path.GetFileName(fileName)) ?? fileName;
             mOriginalFileName = fileName;
             mCUIFileName = Path.ChangeExtension(fileName, EXTENSION_OPC);
             string source = File.Exists(fileName) ? fileName : (File.Exists(mCUIFileName) ? mCUIFileName : null);
@@ -77,6 +79,9 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             get { return ".bak"; }
         }
+
+        /// <summary>The services the program that loads the editor hands to the customization library.</summary>
+        public static IHostServices HostServices { get; set; }
 
         /// <summary>While set, collection changes raise no Modified events.</summary>
         public static bool IsParsing { get; set; }
