@@ -18,7 +18,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// <param name="iconType"></param>
         /// <param name="labelOrResourceId"></param>
         /// <param name="isResourceId"></param>
-        protected CUIContainerTVItem(CustomizationSection custSection, Object tag, TreeViewItemType treeViewItemType, TreeViewItemIconType iconType, String labelOrResourceId, Boolean isResourceId)
+        protected CUIContainerTVItem(CustomizationSection custSection, Object tag, TreeViewItemType treeViewItemType, TreeViewItemIconType iconType, String labelOrResourceId = null, Boolean isResourceId = false)
             : base(custSection, tag, treeViewItemType, iconType, labelOrResourceId, isResourceId)
         {
         }

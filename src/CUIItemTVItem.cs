@@ -14,8 +14,8 @@ namespace EvnoTec.ZaldeLix.Customization
       object tag,
       TreeViewItemType treeViewItemType,
       TreeViewItemIconType iconType,
-      string labelOrResourceId,
-      bool isResourceId)
+      string labelOrResourceId = null,
+      bool isResourceId = false)
       : base(custSection, tag, treeViewItemType, iconType, labelOrResourceId, isResourceId)
     {
     }

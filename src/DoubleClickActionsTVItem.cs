@@ -117,7 +117,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
       // get it from all the loaded cui
       getValidDoubleClickActions(list, Document.MainCuiFile);
-      List<CustomizationSection> partialCuis = Document.getOrderedPartialCUIs(Document.MainCuiDoc);
+      ArrayList partialCuis = Document.getOrderedPartialCUIs(Document.MainCuiDoc);
       foreach (CustomizationSection custSection in partialCuis)
       {
         getValidDoubleClickActions(list, custSection);

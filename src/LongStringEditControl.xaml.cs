@@ -42,7 +42,7 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             // This runs before the null check and whether or not the text changed, so OK always
             // updates the property, even when no host form exists.
-            this.PropertyControl.MarkDirtyAndUpdate();
+            PropertyControl.MarkDirtyAndUpdate();
             if (this.ParentForm != null)
             {
                 this.ParentForm.DialogResult = System.Windows.Forms.DialogResult.OK;

@@ -1810,7 +1810,7 @@ namespace EvnoTec.ZaldeLix.Customization
             }
         }
 
-        internal enum TVItemOverMode { Top, Middle, Bottom }
+        internal enum TVItemOverMode { Top, Middle, Bottom, Head = Top, Before = Top }
 
         private class SelectedItemCollection : ArrayList
         {

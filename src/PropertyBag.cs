@@ -277,6 +277,15 @@ namespace EvnoTec.ZaldeLix.Customization
     }
 
     /// <summary>
+    /// An image of the edited object changed during a transaction: marks that object dirty and
+    /// refreshes its tree item.
+    /// </summary>
+    private void ImageContainer_ImageUpdated( object sender, EventArgs e )
+    {
+      markDirtyAndUpdate( sender );
+    }
+
+    /// <summary>
     /// Shared by all bags; a spec is searched only when its member name equals one of these
     /// exactly, with case counting.
     /// </summary>

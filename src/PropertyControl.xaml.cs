@@ -568,7 +568,7 @@ namespace EvnoTec.ZaldeLix.Customization
                     return;
                 }
 
-                Macro currentMacro = null;
+                MenuMacro currentMacro = null;
 
                 Macro op = property.Obj as Macro;
                 // parentElementId is null when the object is not a Macro or has no parent.

@@ -30,7 +30,7 @@ namespace EvnoTec.ZaldeLix.Customization
             }
         }
 
-        protected RibbonContainerTVItem(CustomizationSection custSection, object tag, TreeViewItemType treeViewItemType, TreeViewItemIconType iconType, string labelOrResourceId, bool isResourceId)
+        protected RibbonContainerTVItem(CustomizationSection custSection, object tag, TreeViewItemType treeViewItemType, TreeViewItemIconType iconType, string labelOrResourceId = null, bool isResourceId = false)
             : base(custSection, tag, treeViewItemType, iconType, labelOrResourceId, isResourceId)
         {
         }

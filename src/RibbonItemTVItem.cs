@@ -20,7 +20,7 @@ namespace EvnoTec.ZaldeLix.Customization
         protected RibbonItemTVItem(CustomizationSection cuiFile, object tag,
                                     TreeViewItemType itemType,
                                     TreeViewItemIconType imageIndex,
-            string labelOrResourceId, bool isResourceId)
+            string labelOrResourceId = null, bool isResourceId = false)
             : base(cuiFile, tag, itemType, imageIndex, labelOrResourceId, isResourceId)
         {
         }

@@ -29,7 +29,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// Lets subclasses such as the separator item pass their own item type and fixed label.
         /// </summary>
         protected ToolbarItemTVItem(CustomizationSection custSection, object tag, TreeViewItemType treeViewItemType,
-                                    TreeViewItemIconType iconType, string labelOrResourceId, bool isResourceId) :
+                                    TreeViewItemIconType iconType, string labelOrResourceId = null, bool isResourceId = false) :
             base(custSection, tag, treeViewItemType, iconType, labelOrResourceId, isResourceId)
         {
         }

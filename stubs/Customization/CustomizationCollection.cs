@@ -151,13 +151,15 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// Inserts a copy of the source after the given element (or at the end) and resolves a name
-        /// clash as the action says: Rename takes a free name, Replace removes the element with the
-        /// name, Fail gives null and ThrowException throws DuplicateContainerException.
+        /// Inserts a copy of the source before the given element (or at the end: the editor passes
+        /// the element the new one goes before) and resolves a name clash as the action says:
+        /// Rename takes a free name, Replace removes the element with the name, Fail gives null and
+        /// ThrowException throws DuplicateContainerException.
         /// </summary>
-        public CustomizationElement CloneElement(CustomizationElement source, object insertAfter, ref ContainerCloneAction action)
+        public CustomizationElement CloneElement(CustomizationElement source, object insertBefore, ref ContainerCloneAction action)
         {
             CustomizationElement clash = source.Name == null ? null : FindByName(source.Name);
+            bool rename = clash != null;
             if (clash != null && clash != source)
             {
                 switch (action)
@@ -167,30 +169,28 @@ namespace EvnoTec.ZaldeLix.Customization
                     case ContainerCloneAction.ThrowException:
                         throw new DuplicateContainerException(source.Name);
                     case ContainerCloneAction.Replace:
-                        if (insertAfter == clash)
-                            insertAfter = IndexOf(clash) > 0 ? List[IndexOf(clash) - 1] : null;
+                        if (insertBefore == clash)
+                            insertBefore = IndexOf(clash) + 1 < Count ? List[IndexOf(clash) + 1] : null;
                         Remove(clash);
-                        clash = null;
+                        rename = false;
                         break;
                 }
             }
             CustomizationElement copy = ElementCopier.Copy(source, OwnerElement);
-            if (clash != null && clash != source)
+            if (rename)
                 copy.Name = MakeNameFree(source.Name);
-            else if (clash == source)
-                copy.Name = MakeNameFree(source.Name);
-            InsertAfter(copy, insertAfter);
+            InsertBefore(copy, insertBefore);
             return copy;
         }
 
-        /// <summary>Inserts the item right after the given one, or at the end.</summary>
-        public void InsertAfter(object item, object insertAfter)
+        /// <summary>Inserts the item right before the given one, or at the end.</summary>
+        public void InsertBefore(object item, object insertBefore)
         {
-            int index = insertAfter == null ? -1 : List.IndexOf(insertAfter);
+            int index = insertBefore == null ? -1 : List.IndexOf(insertBefore);
             if (index < 0)
                 List.Add(item);
             else
-                List.Insert(index + 1, item);
+                List.Insert(index, item);
         }
 
         protected override void OnInsertComplete(int index, object value)

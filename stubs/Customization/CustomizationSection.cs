@@ -171,6 +171,12 @@ namespace EvnoTec.ZaldeLix.Customization
         }
         #endregion
 
+        /// <summary>A file's properties are those of its menu group.</summary>
+        public void FillPropertyBag(IPropertyBag bag)
+        {
+            mMenuGroup.FillPropertyBag(bag);
+        }
+
         #region Saving
         public void Save()
         {

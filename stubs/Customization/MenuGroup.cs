@@ -24,9 +24,9 @@ namespace EvnoTec.ZaldeLix.Customization
 
         public MenuGroup(CustomizationSection section, string name)
         {
-            CustomizationSection = section;
             ElementID = NewElementID();
             base.Name = name;
+            CustomizationSection = section;
         }
 
         /// <summary>Renaming the group raises MenuGroupNameChanged with the old name.</summary>

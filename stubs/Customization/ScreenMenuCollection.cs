@@ -1,0 +1,20 @@
+// Stand-in for the ZaldeLix CAD program's API (its customization data model); not part of the editor.
+using System;
+
+namespace EvnoTec.ZaldeLix.Customization
+{
+    /// <summary>The screen menus of a menu group.</summary>
+    [Serializable]
+    public class ScreenMenuCollection : CustomizationCollection
+    {
+        public ScreenMenuCollection(MenuGroup owner) : base(owner)
+        {
+        }
+
+        /// <summary>Inserts a copy of the menu with its lines before the given one; a name clash is handled as the action says.</summary>
+        public CustomizationElement Clone(ScreenMenu source, ScreenMenu insertBefore, ref ContainerCloneAction action)
+        {
+            return CloneElement(source, insertBefore, ref action);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the ZaldeLix CAD program's API (its ribbon control library); not part of the editor.
+namespace EvnoTec.Windows
+{
+    /// <summary>A toggle button of the live ribbon.</summary>
+    public class RibbonToggleButton : RibbonButton
+    {
+    }
+}

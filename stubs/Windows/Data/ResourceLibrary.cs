@@ -1,0 +1,21 @@
+// Stand-in for the ZaldeLix CAD program's API (its resource libraries); not part of the editor.
+using System.Resources;
+
+namespace EvnoTec.ZaldeLix.Windows.Data
+{
+    /// <summary>A resource library read through the string table of a resource assembly.</summary>
+    internal class ResourceLibrary : IResource
+    {
+        private readonly ResourceManager mManager;
+
+        public ResourceLibrary(ResourceManager manager)
+        {
+            mManager = manager;
+        }
+
+        public string getResourceString(string id)
+        {
+            return id == null ? null : mManager.GetString(id);
+        }
+    }
+}
