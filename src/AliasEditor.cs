@@ -12,6 +12,9 @@ namespace EvnoTec.ZaldeLix.Customization
     using System.Drawing.Design;
     using System.Windows.Forms.Design;
 
+    /// <summary>
+    /// Opens the alias editor for the Aliases property of the property grid.
+    /// </summary>
     internal class AliasEditor : UITypeEditor
     {
         public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)

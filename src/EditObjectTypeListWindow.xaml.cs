@@ -6,7 +6,6 @@
  * type or subtype it lacks is added with the general settings, an unchecked one it has is
  * removed) and refreshes the main window's object type view; Cancel changes nothing.
  */
-using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -45,6 +44,12 @@ namespace EvnoTec.ZaldeLix.Customization
             objectTypeTreeView.Items.Clear();
             foreach (CUIObjectType objectType in EditObjectTypeCollectionTree.CUIObjectTypeTree)
             {
+                // A type the collection keeps hidden (the general one) is not offered, so it
+                // cannot be removed here.
+                if (mObjectTypes?.FindWithName(objectType.ClassName)?.IsVisible == false)
+                {
+                    continue;
+                }
                 // Count is above 0 for a class the collection holds, and a held subtype is
                 // Disabled.
                 TreeViewItem typeItem = newItem(objectType, objectType.DisplayName, objectType.Count > 0);

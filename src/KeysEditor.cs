@@ -12,6 +12,9 @@ namespace EvnoTec.ZaldeLix.Customization
     using System.Drawing.Design;
     using System.Windows.Forms.Design;
 
+    /// <summary>
+    /// Opens the shortcut key editor for an accelerator's AcceleratorShortcutKey property.
+    /// </summary>
     internal class KeysEditor : UITypeEditor
     {
         public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)

@@ -780,6 +780,8 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             if (workspaceTVItem == null || IsCustomizingWorkspace)
                 return;
+            // The workspace contents pane offers this too; the customize tree needs its own node.
+            workspaceTVItem = customizeTreeViewControl.TreeView.FindTreeViewItemByTag(workspaceTVItem.Workspace) as WorkspaceTVItem ?? workspaceTVItem;
             IsCustomizingWorkspace = true;
             commandListControl.IsEnabled = false;
             CustPagePropertyControl.Clear();

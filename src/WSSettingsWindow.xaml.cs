@@ -94,6 +94,8 @@ namespace EvnoTec.ZaldeLix.Customization
         internal static void WSSettingsCommand()
         {
             EvnoTec.ZaldeLix.Windows.Data.RibbonUpdataEngine.Instance()?.EnableMainFrameHelp(false);
+            // A workspace saved by WSSAVE is written to the file, so the files are read again.
+            Document.CloseAll();
             WSSettingsWindow wsSettingsWindow = new WSSettingsWindow();
             EvnoTec.ZaldeLix.ApplicationServices.Core.Application.ShowModalWindow(EvnoTec.ZaldeLix.ApplicationServices.Core.Application.MainWindow.Handle, wsSettingsWindow, false);
             EvnoTec.ZaldeLix.Windows.Data.RibbonUpdataEngine.Instance()?.EnableMainFrameHelp(true);

@@ -32,6 +32,13 @@ namespace EvnoTec.ZaldeLix.Customization
         public StringCollection Aliases
         {
             get { return mAliases ?? (mAliases = new AliasCollection()); }
+            set
+            {
+                mAliases = new AliasCollection();
+                foreach (string alias in value)
+                    mAliases.Add(alias);
+                SetIsModified();
+            }
         }
 
         /// <summary>The reference to the upper tool panel; null for none.</summary>

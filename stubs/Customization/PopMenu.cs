@@ -49,6 +49,13 @@ namespace EvnoTec.ZaldeLix.Customization
         public StringCollection Aliases
         {
             get { return mAliases ?? (mAliases = new AliasCollection()); }
+            set
+            {
+                mAliases = new AliasCollection();
+                foreach (string alias in value)
+                    mAliases.Add(alias);
+                SetIsModified();
+            }
         }
 
         /// <summary>The alias that makes the menu a pull-down menu; null for none.</summary>

@@ -64,6 +64,13 @@ namespace EvnoTec.ZaldeLix.Customization
         public StringCollection Aliases
         {
             get { return mAliases ?? (mAliases = new AliasCollection()); }
+            set
+            {
+                mAliases = new AliasCollection();
+                foreach (string alias in value)
+                    mAliases.Add(alias);
+                SetIsModified();
+            }
         }
 
         public string Description

@@ -3,7 +3,7 @@ using System.Resources;
 
 namespace EvnoTec.ZaldeLix.Windows.Data
 {
-    /// <summary>A resource library read through the string table of a resource assembly.</summary>
+    /// <summary>A resource library read through the string table of a resource assembly; ids ignore case.</summary>
     internal class ResourceLibrary : IResource
     {
         private readonly ResourceManager mManager;
@@ -11,6 +11,7 @@ namespace EvnoTec.ZaldeLix.Windows.Data
         public ResourceLibrary(ResourceManager manager)
         {
             mManager = manager;
+            mManager.IgnoreCase = true;
         }
 
         public string getResourceString(string id)
