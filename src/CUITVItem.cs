@@ -584,9 +584,8 @@ namespace EvnoTec.ZaldeLix.Customization
             return null;
         }
         /// <summary>
-        /// Group names are upper-cased before comparing, so a match needs the stored MenuGroupName
-        /// in upper case as well. The search goes: this file, the main file, this file's partials,
-        /// then the main file's partials.
+        /// Group names are upper-cased on both sides before comparing. The search goes: this file,
+        /// the main file, this file's partials, then the main file's partials.
         /// </summary>
         public CustomizationSection getCustSectionByGroupName(String groupName)
         {
@@ -596,9 +595,9 @@ namespace EvnoTec.ZaldeLix.Customization
             groupName = groupName.ToUpper();
             CustomizationSection retCS = null;
             CustomizationSection mainCUIFile = Document.MainCuiFile;
-            if (groupName == CUIFile.MenuGroupName)
+            if (groupName == CUIFile.MenuGroupName?.ToUpper())
                 retCS = CUIFile;
-            else if (mainCUIFile != null && groupName == mainCUIFile.MenuGroupName)
+            else if (mainCUIFile != null && groupName == mainCUIFile.MenuGroupName?.ToUpper())
                 retCS = mainCUIFile;
             else
             {

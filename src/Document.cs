@@ -610,7 +610,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 return false;
             }
 
-            string groupname = doc.CUIFile.MenuGroup.Name.ToUpper();
+            string groupname = doc.CUIFile.MenuGroup.Name;
 
 
             return mPartialGroups.Contains(groupname);
@@ -643,7 +643,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 Document doc = (Document)mDocuments[fnameBrief];
 
                 // Remove from hashtable of partial files
-                string menuName = doc.CUIFile.MenuGroup.Name.ToUpper();
+                string menuName = doc.CUIFile.MenuGroup.Name;
                 mPartialGroups.Remove(menuName);
 
                 RemoveOpenedDocument(doc);

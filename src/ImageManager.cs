@@ -174,16 +174,15 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// Matching uses string equality, which is ordinal and case-sensitive, unlike the image
-        /// registry; the main file is checked before the partial documents, and among partials the
-        /// first match in enumeration order wins.
+        /// Matching ignores case, as the image registry does; the main file is checked before the
+        /// partial documents, and among partials the first match in enumeration order wins.
         /// </summary>
         public static CustomizationSection GetCustSectionByGroupName(string groupName)
         {
             if (string.IsNullOrEmpty(groupName) || null == Document.MainCuiFile)
                 return null;
 
-            if (groupName == Document.MainCuiFile.MenuGroupName)
+            if (string.Equals(groupName, Document.MainCuiFile.MenuGroupName, StringComparison.OrdinalIgnoreCase))
                 return Document.MainCuiFile;
 
             if (null == Document.PartialDocuments)
@@ -191,7 +190,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
             foreach (Document doc in Document.PartialDocuments)
             {
-                if (groupName == doc?.CUIFile?.MenuGroupName)
+                if (string.Equals(groupName, doc?.CUIFile?.MenuGroupName, StringComparison.OrdinalIgnoreCase))
                     return doc.CUIFile;
             }
             return null;

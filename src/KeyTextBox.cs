@@ -374,10 +374,12 @@ namespace EvnoTec.ZaldeLix.Customization
                 else if (ModifierKeys.Alt == Keyboard.Modifiers)
                 {
                     // With Alt alone, only numeric pad digits qualify, giving for example
-                    // "ALT+NUMPAD3".
-                    if (IsNumPad0_9(e.Key))
+                    // "ALT+NUMPAD3". WPF reports such a key as Key.System, with the real key in
+                    // SystemKey.
+                    Key key = Key.System == e.Key ? e.SystemKey : e.Key;
+                    if (IsNumPad0_9(key))
                     {
-                        keys = "ALT+" + KeyToString(e.Key);
+                        keys = "ALT+" + KeyToString(key);
                     }
                 }
                 else if (ModifierKeys.Shift == Keyboard.Modifiers)

@@ -622,6 +622,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
 		public static void GeneratePropertyCollection(ObjectType objectType)
 		{
+			QuickPropertyUtil.GetAllProperties(objectType);
 		}
 
 		/// <summary>

@@ -234,6 +234,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
 		private void typeComboBoxSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
 		{
+			this.updateShortcutKeyListItems();
 		}
 
 		[DebuggerNonUserCode]

@@ -73,9 +73,7 @@ namespace EvnoTec.ZaldeLix.Customization
             if (!(mouseOverTVItem is ShortcutKeysTVItem))
             {
                 CUITVItem insItem = CUITVItem.getInsertionItem(mouseOverTVItem, insertAfter) ;
-                // The index is looked up in the parent's items, but it is used to insert among
-                // this node's items.
-                insertIndex = CUITVItem.getInsertionIndex(Parent.Items, insItem);
+                insertIndex = CUITVItem.getInsertionIndex(Items, insItem);
             }
             // The accelerator is created at the same index that its tree item gets, so the data
             // order and the tree order match.

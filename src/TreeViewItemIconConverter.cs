@@ -42,6 +42,8 @@ namespace EvnoTec.ZaldeLix.Customization
             { TreeViewItemIconType.MenuOrSubMenu, "ZWRC_CUIMENU2" },
             { TreeViewItemIconType.QuickProperties, "ZWRC_CUIQPROP" },
             { TreeViewItemIconType.RolloverTooltips, "" },
+            { TreeViewItemIconType.QuickProperty, "ZWRC_CUIQPROP" },
+            { TreeViewItemIconType.RolloverTooltip, "" },
             { TreeViewItemIconType.ShortcutMenus, "ZWRC_CUIQMENU1" },
             { TreeViewItemIconType.ShortcutMenu, "ZWRC_CUIQMENU2" },
             { TreeViewItemIconType.KeyboardShortCuts, "ZWRC_CUISHORTKEY1" },
@@ -96,6 +98,7 @@ namespace EvnoTec.ZaldeLix.Customization
             { TreeViewItemIconType.ESWLightList, ""  },
             { TreeViewItemIconType.ESWSunProperties, ""  },
             { TreeViewItemIconType.ESWBlocksPalette, ""  },
+            { TreeViewItemIconType.ESWDashboard, ""  },
         };
 
         /// <summary>

@@ -68,10 +68,8 @@ namespace EvnoTec.ZaldeLix.Customization
                         {
                             foreach (CustomizationSection section in secs)
                             {
-                                // Section names are compared ordinally against an uppercased group
-                                // name, so this match relies on MenuGroupName being stored in
-                                // upper case.
-                                if (string.Compare(section.MenuGroupName, sMenuName.ToUpper()) == 0)
+                                // Section names are compared with the group name ignoring case.
+                                if (string.Compare(section.MenuGroupName, sMenuName, true) == 0)
                                 {
                                     panelSource = section.MenuGroup.RibbonRoot.FindPanel(RibbonUtil.ExtractId(wsPanelSourceRef.PanelId));
                                     break;
@@ -178,8 +176,8 @@ namespace EvnoTec.ZaldeLix.Customization
                 return true;
             // RemoveTab updates both the model and the tree, so the base class must not remove the
             // node again.
-            wSRibbonTVItem.RemoveTab(this); // update the Ws and the model
             FireWorkspaceModifiedEvent();
+            wSRibbonTVItem.RemoveTab(this); // update the Ws and the model
             return true;
         }
 

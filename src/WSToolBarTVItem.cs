@@ -89,8 +89,7 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             ToolbarTVItem itemToolbar = sourceItem as ToolbarTVItem;
             WSToolbarTVItem sourceWSToolbar = sourceItem as WSToolbarTVItem;
-            // This reads the Workspace from Parent.Tag, while removeFromWS uses Parent.Parent.
-            Workspace wSpace = Parent?.Tag as Workspace;    //parent is the workspace
+            Workspace wSpace = Parent?.Parent?.Tag as Workspace;    //parent's parent is the workspace, as in removeFromWS
             if (null != sourceWSToolbar)//dragging WSToolbar to another WSToolbar's position
             {
                 WorkspaceToolbar wsToolbarFromSource = sourceWSToolbar.Tag as WorkspaceToolbar;
