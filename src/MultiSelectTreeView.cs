@@ -195,6 +195,9 @@ namespace EvnoTec.ZaldeLix.Customization
             this.initDoubleClickActionsTVItem(itemCollection, custSection);
             this.initMouseButtonsTVItem(itemCollection, custSection);
             this.initLispFilesTVItem(itemCollection, custSection);
+            this.initScreenMenusTVItem(itemCollection, custSection);
+            this.initPanelsTVItem(itemCollection, custSection);
+            this.initLegacyTVItem(itemCollection, custSection);
         }
 
         private void initQuickAccessToolbarTVItem(ItemCollection itemCollection, CustomizationSection custSection)
@@ -326,6 +329,38 @@ namespace EvnoTec.ZaldeLix.Customization
                 LispFilesTVItem lspTVItem = new LispFilesTVItem(lspFilesCol, custSection);
                 itemCollection.Add(lspTVItem);
                 lspTVItem.initChildItems();
+            }
+        }
+
+        private void initScreenMenusTVItem(ItemCollection itemCollection, CustomizationSection custSection)
+        {
+            ScreenMenuCollection screenMenusCol = custSection?.MenuGroup?.ScreenMenus;
+            if (screenMenusCol != null && itemCollection != null)
+            {
+                ScreenMenusTVItem screenMenusTVItem = new ScreenMenusTVItem(screenMenusCol, custSection);
+                itemCollection.Add(screenMenusTVItem);
+                screenMenusTVItem.initChildItems();
+            }
+        }
+
+        private void initPanelsTVItem(ItemCollection itemCollection, CustomizationSection custSection)
+        {
+            PanelCollection panelsCol = custSection?.MenuGroup?.DashboardPanelSet?.Panels;
+            if (panelsCol != null && itemCollection != null)
+            {
+                PanelsTVItem panelsTVItem = new PanelsTVItem(panelsCol, custSection);
+                itemCollection.Add(panelsTVItem);
+                panelsTVItem.initChildItems();
+            }
+        }
+
+        private void initLegacyTVItem(ItemCollection itemCollection, CustomizationSection custSection)
+        {
+            if (custSection?.MenuGroup != null && itemCollection != null)
+            {
+                LegacyTVItem legacyTVItem = new LegacyTVItem(custSection);
+                itemCollection.Add(legacyTVItem);
+                legacyTVItem.initChildItems();
             }
         }
 
@@ -484,7 +519,7 @@ namespace EvnoTec.ZaldeLix.Customization
                     {
                         RemoveSelectedTVItems(true, false);
                     }
-                    else if (selItem is MenuItemTVItem || selItem is ToolbarItemTVItem || selItem is PanelItemTVItem || selItem is LispFilesTVItem)
+                    else if (selItem is MenuItemTVItem || selItem is ToolbarItemTVItem || selItem is PanelItemTVItem || selItem is LispFileTVItem)
                     {
                         RemoveSelectedTVItems(false, true);
                     }
