@@ -28,7 +28,7 @@ namespace EvnoTec.ZaldeLix.Customization
     /// of the macro it runs, if any, then its own. A property is a public read/write one of a
     /// simple type (string, bool, number, enum, StringCollection) declared on the element's
     /// classes; a member name is listed once, first come first served. Each is listed with its
-    /// current value, its display name from the library's resources (else the member name), and
+    /// current value, its display name from the library's resources, and
     /// the editor, converter and validator the editor has for it.
     /// </summary>
     internal static class PropertyBagFiller

@@ -3,11 +3,13 @@ using System;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
-    /// <summary>A screen menu of a menu group: its lines, in order.</summary>
+    /// <summary>A screen menu of a menu group: its lines, in order, how many it shows and from which line.</summary>
     [Serializable]
     public class ScreenMenu : CustomizationElement
     {
         private ScreenMenuItemCollection mScreenMenuItems;
+        private int mNumLines;
+        private int mStartLine;
 
         public ScreenMenu() : base(null)
         {
@@ -21,6 +23,18 @@ namespace EvnoTec.ZaldeLix.Customization
         public ScreenMenuItemCollection ScreenMenuItems
         {
             get { return mScreenMenuItems ?? (mScreenMenuItems = new ScreenMenuItemCollection(this)); }
+        }
+
+        public int NumLines
+        {
+            get { return mNumLines; }
+            set { mNumLines = value; }
+        }
+
+        public int StartLine
+        {
+            get { return mStartLine; }
+            set { mStartLine = value; }
         }
     }
 }
