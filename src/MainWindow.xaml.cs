@@ -878,7 +878,9 @@ namespace EvnoTec.ZaldeLix.Customization
                 PropertyBagWithObjects bag = new PropertyBagWithObjects(item.CUIFile);
                 element.FillPropertyBag(bag);
                 bag.SetCurrentTreeViewItem(item);
-                ArrayList results = bag.searchFor(dialog.SearchText, dialog.IgnoreCase, false);
+                // searchFor lower-cases only the values, so the term is passed in lower case.
+                string searchText = dialog.IgnoreCase ? dialog.SearchText.ToLower() : dialog.SearchText;
+                ArrayList results = bag.searchFor(searchText, dialog.IgnoreCase, false);
                 if (results != null)
                 {
                     found.Add(item);
@@ -889,7 +891,7 @@ namespace EvnoTec.ZaldeLix.Customization
                             ArrayList positions = (ArrayList)results[i + 1];
                             int spec = bag.Properties.IndexOf((PropertySpec)results[i]);
                             for (int occurrence = 0; occurrence < positions.Count; occurrence++)
-                                bag.replaceIn(dialog.SearchText, dialog.ReplaceText, spec, occurrence, positions, false);
+                                bag.replaceIn(searchText, dialog.ReplaceText, spec, occurrence, positions, false);
                         }
                         bag.markDirtyAndUpdate(element);
                     }

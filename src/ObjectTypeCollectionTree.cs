@@ -180,7 +180,7 @@ namespace EvnoTec.ZaldeLix.Customization
               oType.isEnabled = false;
               oType.state = StateIds.Changed;
               int count = oType.SubtypeList.Count;
-              foreach( ObjectSubtype subType in oType.SubtypeList )
+              foreach( ObjectSubtype subType in oType.SubtypeList.GetRange( 0, count ) )
               {
                 ObjectSubtype newSubType = new ObjectSubtype( 
                   objectTypes.Owner, subType.ClassName, subType.DisplayName, subType.GUID, oType );

@@ -32,9 +32,10 @@ namespace EvnoTec.ZaldeLix.Customization
             }
         }
 
+        /// <summary>The key combination; empty for an accelerator that has none yet.</summary>
         public string ShortcutKey()
         {
-            return mAcceleratorShortcutKey;
+            return mAcceleratorShortcutKey ?? "";
         }
 
         /// <summary>The name of the macro the key runs.</summary>

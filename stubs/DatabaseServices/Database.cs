@@ -10,7 +10,7 @@ namespace EvnoTec.ZaldeLix.DatabaseServices
     /// </summary>
     public class Database
     {
-        private static readonly Dictionary<IntPtr, WeakReference> sObjects = new Dictionary<IntPtr, WeakReference>();
+        private static readonly Dictionary<IntPtr, DBObject> sObjects = new Dictionary<IntPtr, DBObject>();
         private static long sLastHandle;
         private readonly ObjectId mBlockTableId;
         private readonly TransactionManager mTransactionManager;
@@ -41,22 +41,20 @@ namespace EvnoTec.ZaldeLix.DatabaseServices
             lock (sObjects)
             {
                 id = new ObjectId(new IntPtr(++sLastHandle));
-                sObjects[id.Handle] = new WeakReference(obj);
+                sObjects[id.Handle] = obj;
             }
             obj.SetDatabase(this, id);
             return id;
         }
 
-        /// <summary>The object of that id while it is alive, else null.</summary>
+        /// <summary>The object of that id, else null.</summary>
         internal static DBObject Lookup(ObjectId id)
         {
-            WeakReference reference;
+            DBObject obj;
             lock (sObjects)
             {
-                if (id.IsNull || !sObjects.TryGetValue(id.Handle, out reference))
-                    return null;
+                return !id.IsNull && sObjects.TryGetValue(id.Handle, out obj) ? obj : null;
             }
-            return reference.Target as DBObject;
         }
     }
 }

@@ -5,7 +5,7 @@ namespace EvnoTec.ZaldeLix.DatabaseServices
 {
     /// <summary>
     /// The id of an object in a database. A zero id is null; an id is valid while its object is
-    /// alive and not erased.
+    /// not erased.
     /// </summary>
     public struct ObjectId
     {
