@@ -48,6 +48,8 @@ namespace EvnoTec.ZaldeLix.Customization
         internal static void WSSaveCommand()
         {
             EvnoTec.ZaldeLix.Windows.Data.RibbonUpdataEngine.Instance()?.EnableMainFrameHelp(false);
+            // A workspace saved before is written to the file, so the files are read again.
+            Document.CloseAll();
             WSSaveWindow WSSavedWindow = new WSSaveWindow();
             EvnoTec.ZaldeLix.ApplicationServices.Core.Application.ShowModalWindow(EvnoTec.ZaldeLix.ApplicationServices.Core.Application.MainWindow.Handle, WSSavedWindow, false);
             EvnoTec.ZaldeLix.Windows.Data.RibbonUpdataEngine.Instance()?.EnableMainFrameHelp(true);
