@@ -119,7 +119,7 @@ namespace EvnoTec.ZaldeLix.Customization
                     {
                         ids.Add(control.Id);
                         Add(new CommandListItem(ribbonSection, control.Id,
-                            new CommandListFilter(CommandListFilter.ControlElement.RibbonControl), control.Text));
+                            new CommandListFilter(CommandListFilter.ControlElement.RibbonControl), control.Text ?? control.Id));
                     }
                 }
                 else if (item is RibbonRow)

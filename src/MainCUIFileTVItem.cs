@@ -53,6 +53,7 @@ namespace EvnoTec.ZaldeLix.Customization
             addEditContextMenuItem(cm, "ID_MENU0022", new RoutedEventHandler(commandNewShortcutMenu));
             addContextMenuItemSeparator(cm);
             addContextMenuItem(cm, "ID_CUI3403", new RoutedEventHandler(commandRename), IsEditEnable);
+            addContextMenuFindReplace(cm);
         }
 
         /// <summary>
@@ -81,8 +82,9 @@ namespace EvnoTec.ZaldeLix.Customization
         #region Customize workspace mode
 
         /// <summary>
-        /// Quick access toolbars, ribbon tabs, toolbars and menus show whether the workspace holds
-        /// them; the toolbar and menu group nodes show a check box of their own.
+        /// Quick access toolbars, ribbon tabs, toolbars and menus, the partial files' too, show
+        /// whether the workspace holds them; the toolbar and menu group nodes show a check box of
+        /// their own.
         /// </summary>
         public void EnterCustomizeWorkspaceMode(Workspace workspace)
         {
@@ -107,6 +109,11 @@ namespace EvnoTec.ZaldeLix.Customization
                     MenusTVItem menusTVItem = item as MenusTVItem;
                     menusTVItem.CheckBoxVisibility = Visibility.Visible;
                     menusTVItem.EnterCustomizeWorkspaceMode(workspace);
+                }
+                else if (item is PartialCUIFilesTVItem)
+                {
+                    foreach (object partial in (item as PartialCUIFilesTVItem).Items)
+                        (partial as MainCUIFileTVItem)?.EnterCustomizeWorkspaceMode(workspace);
                 }
             }
         }
@@ -134,6 +141,11 @@ namespace EvnoTec.ZaldeLix.Customization
                     MenusTVItem menusTVItem = item as MenusTVItem;
                     menusTVItem.CheckBoxVisibility = Visibility.Collapsed;
                     menusTVItem.ExitCustomizeWorkspaceMode();
+                }
+                else if (item is PartialCUIFilesTVItem)
+                {
+                    foreach (object partial in (item as PartialCUIFilesTVItem).Items)
+                        (partial as MainCUIFileTVItem)?.ExitCustomizeWorkspaceMode();
                 }
             }
         }

@@ -153,8 +153,6 @@ namespace EvnoTec.ZaldeLix.Customization
             commandListControl.EventHandler += commandListControlEvent;
             CustPagePropertyControl.EventHandler += propertyControlEvent;
             shortcutKeyListControl.ListView.OnEvent += shortcutKeyListEvent;
-            Util.PropertyUpdated += CustPagePropertyControl.propertyUpdated;
-            Closed += (sender, e) => Util.PropertyUpdated -= CustPagePropertyControl.propertyUpdated;
         }
 
         #endregion
@@ -643,9 +641,14 @@ namespace EvnoTec.ZaldeLix.Customization
             informationControl.Description = information.Description;
             informationExpander.Visibility = information.HasInformation ? Visibility.Visible : Visibility.Collapsed;
 
-            if (item is ToolbarTVItem)
+            // The previews stay while a node inside the toolbar or the panel is selected, as a click
+            // in the preview does.
+            Toolbar toolbar = nodeOrParent<ToolbarTVItem>(item)?.Tag as Toolbar;
+            if (toolbar != null)
             {
-                toolbarPreviewControl.PreviewInit(item.Tag as Toolbar);
+                if (toolbarPreviewControl.Toolbar != toolbar)
+                    toolbarPreviewControl.PreviewInit(toolbar);
+                toolbarPreviewControl.SelectToolBarItem(item.Tag as ToolbarItemBase);
                 toolbarPreviewControl.ShowPreview();
             }
             else
@@ -653,13 +656,15 @@ namespace EvnoTec.ZaldeLix.Customization
                 toolbarPreviewControl.PreviewExit();
             }
 
-            RibbonPanelSource panelSource = item.Tag as RibbonPanelSource;
-            if (item is RibbonPanelSourceTVItem && panelSource != null)
+            RibbonPanelSource panelSource = nodeOrParent<RibbonPanelSourceTVItem>(item)?.Tag as RibbonPanelSource;
+            if (panelSource != null)
             {
-                EvnoTec.Windows.RibbonPanel panel = new EvnoTec.Windows.RibbonPanel();
-                panel.Source = ExpandersMgr.GetRibbonPanelSource(panelSource);
-                panel.Source.Tag = panelSource;
-                ribbonPanelPreviewControl.InitPreviewPanel(panel, this);
+                if (ribbonPanelPreviewControl.PreviewPanel?.Source?.Tag != panelSource)
+                {
+                    EvnoTec.Windows.RibbonPanel panel = new EvnoTec.Windows.RibbonPanel();
+                    panel.Source = ExpandersMgr.GetRibbonPanelSource(panelSource);
+                    ribbonPanelPreviewControl.InitPreviewPanel(panel, this);
+                }
                 ribbonPanelPreviewControl.ShowPreview();
             }
             else
@@ -699,6 +704,13 @@ namespace EvnoTec.ZaldeLix.Customization
                 CustPagePropertyControl.SetProperties(item.Tag as CustomizationElement, item);
             else
                 CustPagePropertyControl.Clear();
+        }
+
+        private static T nodeOrParent<T>(CUITVItem item) where T : CUITVItem
+        {
+            while (item != null && !(item is T))
+                item = item.Parent;
+            return item as T;
         }
 
         /// <summary>
@@ -745,7 +757,7 @@ namespace EvnoTec.ZaldeLix.Customization
         public void SelectRibbonPanelItemInTree(EvnoTec.Windows.RibbonItem ribbonItem)
         {
             MultiSelectTreeView tree = customizeTreeViewControl.TreeView;
-            CUITVItem panelNode = tree.SelectedItem;
+            CUITVItem panelNode = tree.FindTreeViewItemByTag(ribbonPanelPreviewControl.PreviewPanel?.Source?.Tag);
             CUITVItem node = ribbonItem == null || panelNode == null ? null : findNodeById(panelNode, ribbonItem.Id);
             if (node != null)
                 tree.SelectItems(new ArrayList { node });

@@ -1,7 +1,6 @@
 // Stand-in for the ZaldeLix CAD program's API (its customization data model); not part of the editor.
 using System;
 using System.Collections;
-using System.Collections.Specialized;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
@@ -105,15 +104,6 @@ namespace EvnoTec.ZaldeLix.Customization
             {
                 EndUpdate();
             }
-        }
-
-        /// <summary>The names of the elements, in order.</summary>
-        public StringCollection GetNames()
-        {
-            StringCollection names = new StringCollection();
-            foreach (object item in List)
-                names.Add((item as CustomizationElement)?.Name);
-            return names;
         }
 
         /// <summary>Whether no element of this collection carries the name, ignoring case.</summary>

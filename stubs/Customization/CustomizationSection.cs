@@ -24,7 +24,7 @@ namespace EvnoTec.ZaldeLix.Customization
         [NonSerialized] private bool mReadOnly;
         [NonSerialized] private bool mModified;
         [NonSerialized] private CustomizationSection mParentCUI;
-        [NonSerialized] private Dictionary<string, CustomizationSection> mPartials;
+        [NonSerialized] private List<CustomizationSection> mPartials;
         #endregion
 
         #region Constructors
@@ -148,9 +148,10 @@ namespace EvnoTec.ZaldeLix.Customization
             get { return mPartialCuiFiles; }
         }
 
-        private Dictionary<string, CustomizationSection> Partials
+        /// <summary>The loaded partial sections, found by their current group name.</summary>
+        private List<CustomizationSection> Partials
         {
-            get { return mPartials ?? (mPartials = new Dictionary<string, CustomizationSection>(StringComparer.OrdinalIgnoreCase)); }
+            get { return mPartials ?? (mPartials = new List<CustomizationSection>()); }
         }
         #endregion
 
@@ -232,7 +233,8 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             if (partial?.MenuGroupName == null)
                 return;
-            Partials[partial.MenuGroupName] = partial;
+            Partials.Remove(getPartialCUI(partial.MenuGroupName));
+            Partials.Add(partial);
             partial.ParentCUI = this;
         }
 
@@ -252,17 +254,17 @@ namespace EvnoTec.ZaldeLix.Customization
                     mPartialCuiFiles.RemoveAt(i);
             }
             string groupName = (menuGroup as CustomizationSection)?.MenuGroupName ?? (menuGroup as MenuGroup)?.Name ?? menuGroup as string;
-            CustomizationSection partial;
-            if (groupName != null && Partials.TryGetValue(groupName, out partial))
+            CustomizationSection partial = getPartialCUI(groupName);
+            if (partial != null)
             {
-                Partials.Remove(groupName);
+                Partials.Remove(partial);
                 partial.ParentCUI = null;
             }
             mModified = true;
         }
 
-        /// <summary>Replaces a partial file's name in the list, keeping its place.</summary>
-        public void ReplacePartialMenuName(string oldName, string newName)
+        /// <summary>Puts a partial file's new name in place of its old one in the list.</summary>
+        public void ReplacePartialMenuName(string newName, string oldName)
         {
             for (int i = 0; i < mPartialCuiFiles.Count; i++)
             {
@@ -276,13 +278,13 @@ namespace EvnoTec.ZaldeLix.Customization
 
         public CustomizationSection getPartialCUI(string menuGroupName)
         {
-            CustomizationSection partial;
-            return menuGroupName != null && Partials.TryGetValue(menuGroupName, out partial) ? partial : null;
+            return menuGroupName == null ? null
+                : Partials.Find(partial => string.Equals(partial.MenuGroupName, menuGroupName, StringComparison.OrdinalIgnoreCase));
         }
 
         public ICollection getPartialCUIs()
         {
-            return new List<CustomizationSection>(Partials.Values);
+            return new List<CustomizationSection>(Partials);
         }
 
         /// <summary>Links a reloaded section into its parent in place of the group it replaces.</summary>
@@ -290,17 +292,37 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             if (parent == null)
                 return;
-            if (!string.IsNullOrEmpty(groupName))
-                parent.Partials.Remove(groupName);
+            parent.Partials.Remove(parent.getPartialCUI(groupName));
             parent.addPartialCUIToHashtable(this);
         }
         #endregion
     }
 
-    /// <summary>The file names of a section's partial files.</summary>
+    /// <summary>The file names of a section's partial files; names are compared ignoring case.</summary>
     [Serializable]
     public class CuiFileCollectionBase : StringCollection
     {
+        public new int IndexOf(string fileName)
+        {
+            for (int i = 0; i < Count; i++)
+            {
+                if (string.Equals(this[i], fileName, StringComparison.OrdinalIgnoreCase))
+                    return i;
+            }
+            return -1;
+        }
+
+        public new bool Contains(string fileName)
+        {
+            return IndexOf(fileName) >= 0;
+        }
+
+        public new void Remove(string fileName)
+        {
+            int index = IndexOf(fileName);
+            if (index >= 0)
+                RemoveAt(index);
+        }
     }
 
     [Serializable]

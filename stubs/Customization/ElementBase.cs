@@ -43,16 +43,9 @@ namespace EvnoTec.ZaldeLix.Customization
         [field: NonSerialized]
         public event EventHandler Modified;
 
-        private int mRevision;
-
-        public int Revision
-        {
-            get { return mRevision; }
-        }
-
+        /// <summary>Marks a new revision of the element: its file is modified.</summary>
         public void SetRevision()
         {
-            mRevision++;
             SetIsModified();
         }
 

@@ -10,15 +10,7 @@ namespace EvnoTec.ZaldeLix.Customization
     /// <summary>The property list an element fills for the editor's property view (the editor's PropertyBag).</summary>
     public interface IPropertyBag
     {
-        void AddProperty(object obj, string memberName, string name, Type type, string category, string description, object defaultValue);
-
-        void AddProperty(object obj, string memberName, string name, Type type, string category, string description, object defaultValue, bool readOnly);
-
-        void AddProperty(object obj, string memberName, string name, Type type, string category, string description, object defaultValue, string typeEditor, PropertyConverters converter);
-
         void AddProperty(object obj, string memberName, string name, Type type, string category, string description, object defaultValue, string typeEditor, PropertyConverters converter, bool readOnly);
-
-        void AddProperty(object obj, string memberName, string name, Type type, string category, string description, object defaultValue, string typeEditor, PropertyConverters converter, string validator);
 
         void AddProperty(object obj, string memberName, string name, Type type, string category, string description, object defaultValue, string typeEditor, PropertyConverters converter, string validator, bool readOnly);
     }

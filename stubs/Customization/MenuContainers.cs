@@ -144,6 +144,24 @@ namespace EvnoTec.ZaldeLix.Customization
             }
         }
 
+        /// <summary>Brings the commands of a copied ribbon element, and of all it holds, into the target file.</summary>
+        public static void AdoptRibbonMacros(RibbonItem item, CustomizationSection from, CustomizationSection to)
+        {
+            if (from == null || to == null || from == to)
+                return;
+            (item as RibbonCommandButton)?.AdoptMacro(from, to);
+            (item as RibbonCommandHolder)?.AdoptMacro(from, to);
+            (item as RibbonSplitButton)?.Command.AdoptMacro(from, to);
+            (item as RibbonPanelSource)?.DialogBoxLauncher.AdoptMacro(from, to);
+            RibbonItemCollection items = (item as RibbonPanelSource)?.Items ?? (item as RibbonRow)?.Items ?? (item as RibbonSplitButton)?.Items
+                ?? (item as RibbonRowPanel)?.Items ?? (item as RibbonFoldPanel)?.Items;
+            if (items != null)
+            {
+                foreach (RibbonItem child in items)
+                    AdoptRibbonMacros(child, from, to);
+            }
+        }
+
         /// <summary>The id under which the target file knows the command of the source file; null with no command.</summary>
         public static string AdoptMacro(string macroId, CustomizationSection from, CustomizationSection to)
         {
@@ -157,7 +175,12 @@ namespace EvnoTec.ZaldeLix.Customization
         /// <summary>Replaces one alias by another in the list: a null old alias adds, a null new one removes.</summary>
         public static void RenameAlias(StringCollection aliases, string oldAlias, string newAlias)
         {
-            int index = oldAlias == null ? -1 : aliases.IndexOf(oldAlias);
+            int index = -1;
+            for (int i = 0; oldAlias != null && i < aliases.Count && index < 0; i++)
+            {
+                if (string.Equals(aliases[i], oldAlias, StringComparison.OrdinalIgnoreCase))
+                    index = i;
+            }
             if (index >= 0 && newAlias != null)
                 aliases[index] = newAlias;
             else if (index >= 0)

@@ -19,7 +19,13 @@ namespace EvnoTec.ZaldeLix.Customization
         /// <summary>Inserts a copy of the toolbar before the given one (or at the end); a name clash is resolved as the action says.</summary>
         public CustomizationElement Clone(QuickAccessToolbar source, QuickAccessToolbar insertBefore, ref ContainerCloneAction action)
         {
-            return CloneElement(source, insertBefore, ref action);
+            QuickAccessToolbar copy = CloneElement(source, insertBefore, ref action) as QuickAccessToolbar;
+            if (copy != null)
+            {
+                foreach (RibbonItem item in copy.RibbonItems)
+                    MenuContainers.AdoptRibbonMacros(item, source.CustomizationSection, OwnerElement?.CustomizationSection);
+            }
+            return copy;
         }
     }
 }

@@ -47,6 +47,12 @@ namespace EvnoTec.ZaldeLix.Customization
             get { return mMacroId; }
         }
 
+        /// <summary>Runs, in the target file, the same command as in the file it was copied from.</summary>
+        internal void AdoptMacro(CustomizationSection from, CustomizationSection to)
+        {
+            mMacroId = MenuContainers.AdoptMacro(mMacroId, from, to);
+        }
+
         /// <summary>
         /// From a macro (MenuMacro or Macro) the button takes only the macro to run; from another
         /// command button its whole state. A macro of another file is first copied into this one.

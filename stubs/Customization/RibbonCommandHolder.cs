@@ -26,6 +26,12 @@ namespace EvnoTec.ZaldeLix.Customization
             set { mCommandID = value; }
         }
 
+        /// <summary>Holds, in the target file, the same command as in the file it was copied from.</summary>
+        internal void AdoptMacro(CustomizationSection from, CustomizationSection to)
+        {
+            mCommandID = MenuContainers.AdoptMacro(mCommandID, from, to);
+        }
+
         /// <summary>
         /// Takes the command of a macro, of a command button, of a ribbon control (its id) or the
         /// whole state of another holder. A macro of another file is first copied into this one.

@@ -19,7 +19,9 @@ namespace EvnoTec.ZaldeLix.Customization
         /// <summary>Inserts a copy of the panel before the given one (or at the end); a name clash is resolved as the action says.</summary>
         public CustomizationElement Clone(RibbonPanelSource source, object insertBefore, ref ContainerCloneAction action)
         {
-            return CloneElement(source, insertBefore, ref action);
+            RibbonPanelSource copy = CloneElement(source, insertBefore, ref action) as RibbonPanelSource;
+            MenuContainers.AdoptRibbonMacros(copy, source.CustomizationSection, OwnerElement?.CustomizationSection);
+            return copy;
         }
 
         /// <summary>The first panel whose Text is this text (ignoring case), or null.</summary>

@@ -15,7 +15,7 @@ namespace EvnoTec.ZaldeLix.Customization
         private WorkspacePopMenuCollection mWorkspacePopMenus;
         private WorkspaceQuickAccessToolbar mWorkspaceQuickAccessToolbar;
         private WSRibbonRoot mWorkspaceRibbonRoot;
-        [NonSerialized] private WorkspaceDockableWindowCollection mDockableWindows;
+        private WorkspaceDockableWindowCollection mDockableWindows;
 
         /// <summary>Makes the workspace and adds it to the section's workspaces.</summary>
         public Workspace(CustomizationSection section, string name) : base(section.MenuGroup)

@@ -3,7 +3,7 @@ using System;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
-    /// <summary>The dockable windows of a workspace; they come from the program's settings, not from the file.</summary>
+    /// <summary>The dockable windows of a workspace: the program's windows, with the settings the file keeps for them.</summary>
     [Serializable]
     public class WorkspaceDockableWindowCollection : CustomizationCollection
     {

@@ -76,8 +76,6 @@ namespace EvnoTec.ZaldeLix.Windows.Data
                 if (source == null)
                 {
                     saved = new Workspace(section, name);
-                    if (!workspaces.Contains(saved))
-                        workspaces.Add(saved);
                 }
                 else
                 {
