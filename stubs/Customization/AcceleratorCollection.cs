@@ -14,9 +14,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// <summary>Inserts a copy of the accelerator before the given one, or at the end.</summary>
         public CustomizationElement Clone(MenuAccelerator source, MenuAccelerator insertBefore)
         {
-            MenuAccelerator copy = ElementCopier.Copy(source, OwnerElement);
-            InsertBefore(copy, insertBefore);
-            return copy;
+            return CopyBefore(source, insertBefore);
         }
 
         protected override void OnInsertComplete(int index, object value)

@@ -173,6 +173,14 @@ namespace EvnoTec.ZaldeLix.Customization
             return copy;
         }
 
+        /// <summary>Inserts a deep copy of the element before the given one, or at the end, and returns it.</summary>
+        protected T CopyBefore<T>(T source, object insertBefore) where T : CustomizationElement
+        {
+            T copy = ElementCopier.Copy(source, OwnerElement);
+            InsertBefore(copy, insertBefore);
+            return copy;
+        }
+
         /// <summary>Inserts the item right before the given one, or at the end.</summary>
         public void InsertBefore(object item, object insertBefore)
         {

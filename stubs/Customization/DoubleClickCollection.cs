@@ -19,9 +19,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// <summary>Inserts a copy of the action, with its command, before the given one or at the end.</summary>
         public object Clone(DoubleClickAction source, DoubleClickAction insertBefore)
         {
-            DoubleClickAction copy = ElementCopier.Copy(source, OwnerElement);
-            InsertBefore(copy, insertBefore);
-            return copy;
+            return CopyBefore(source, insertBefore);
         }
     }
 }

@@ -32,7 +32,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// <summary>Inserts a copy of the type, with its properties and subtypes, before the given one or at the end.</summary>
         public void Clone(ObjectType source, object insertBefore)
         {
-            InsertBefore(ElementCopier.Copy(source, Owner), insertBefore);
+            CopyBefore(source, insertBefore);
         }
 
         /// <summary>Orders the types by display name.</summary>

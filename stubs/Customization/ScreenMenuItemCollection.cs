@@ -14,9 +14,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// <summary>Inserts a copy of the line before the given one, or at the end.</summary>
         public CustomizationElement Clone(ScreenMenuItem source, ScreenMenuItem insertBefore)
         {
-            ScreenMenuItem copy = ElementCopier.Copy(source, OwnerElement);
-            InsertBefore(copy, insertBefore);
-            return copy;
+            return CopyBefore(source, insertBefore);
         }
     }
 }

@@ -14,8 +14,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// <summary>Inserts a copy of the menu with its cells before the given one, or at the end.</summary>
         public void Clone(TabletMenu source, TabletMenu insertBefore)
         {
-            TabletMenu copy = ElementCopier.Copy(source, OwnerElement);
-            InsertBefore(copy, insertBefore);
+            CopyBefore(source, insertBefore);
         }
     }
 }
