@@ -172,6 +172,15 @@ namespace EvnoTec.ZaldeLix.Customization
             return adopted != null ? adopted.ElementID : macroId;
         }
 
+        /// <summary>The aliases as an element keeps them.</summary>
+        public static AliasCollection CopyAliases(StringCollection aliases)
+        {
+            AliasCollection copy = new AliasCollection();
+            foreach (string alias in aliases)
+                copy.Add(alias);
+            return copy;
+        }
+
         /// <summary>Replaces one alias by another in the list: a null old alias adds, a null new one removes.</summary>
         public static void RenameAlias(StringCollection aliases, string oldAlias, string newAlias)
         {

@@ -34,9 +34,7 @@ namespace EvnoTec.ZaldeLix.Customization
             get { return mAliases ?? (mAliases = new AliasCollection()); }
             set
             {
-                mAliases = new AliasCollection();
-                foreach (string alias in value)
-                    mAliases.Add(alias);
+                mAliases = MenuContainers.CopyAliases(value);
                 SetIsModified();
             }
         }
