@@ -337,6 +337,13 @@ namespace EvnoTec.ZaldeLix.Customization
                     return null;
                 if (CUIFile == Document.MainCuiDoc?.CUIFile)
                     return Document.MainCuiDoc;
+                // The section's file name may differ from the name the document is listed under
+                // (a partial listed by a bare name), so the document of this very section comes first.
+                foreach (Document doc in Document.Documents)
+                {
+                    if (doc.CUIFile == CUIFile)
+                        return doc;
+                }
                 return Document.GetPartialDocument(CUIFile.CUIFileName);
             }
         }

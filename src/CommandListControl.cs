@@ -348,7 +348,7 @@ namespace EvnoTec.ZaldeLix.Customization
 		{
 			OnNewCommand();
 		}
-		private void OnNewCommand()
+		internal void OnNewCommand()
 		{
 			// Clears any search text and resets the category before raising New, so the search
 			// does not hide the result.

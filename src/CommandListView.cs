@@ -405,7 +405,12 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             if (MouseButton.Right == e.ChangedButton && ModifierKeys.None == Keyboard.Modifiers)
             {
-                createContextMenu(false);
+                createContextMenu(0 == SelectedItems.Count);
+            }
+            // A click that changed the selection is notified once its button is released.
+            else if (MouseButton.Left == e.ChangedButton && mIsSelectionChanged && 0 < SelectedItems.Count)
+            {
+                Parent?.CommandSelected();
             }
         }
 
@@ -690,7 +695,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
         private void contextMenuNew(object sender, EventArgs e)
         {
-            Parent?.OnEvent(new CommandListEventArgs(EventAction.New));
+            Parent?.OnNewCommand();
         }
 
         private void contextMenuRename(object sender, EventArgs e)

@@ -480,6 +480,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 return false;
 
             this.CUIFile.SaveAs(filename);
+            bool isPartial = IsPartialDoc(this);
 
             // Filename is never null, so this only skips a document whose stored name is empty.
             if (this.Filename != string.Empty)
@@ -492,6 +493,11 @@ namespace EvnoTec.ZaldeLix.Customization
             // key.
             mFilename = brief;
             AddOpenedDocument(this);
+            // A partial stays a partial under its new name.
+            if (isPartial)
+            {
+                mPartialGroups[CUIFile.MenuGroup.Name] = this;
+            }
 
             return true;
         }

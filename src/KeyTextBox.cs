@@ -356,27 +356,28 @@ namespace EvnoTec.ZaldeLix.Customization
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
             string keys = "";
+            // WPF reports a key held with Alt, and F10, as Key.System, with the real key in
+            // SystemKey.
+            Key key = Key.System == e.Key ? e.SystemKey : e.Key;
             if (IsAccelerator)
             {
                 if (ModifierKeys.Control == Keyboard.Modifiers)
                 {
                     // With Ctrl alone, the box accepts digits, letters, numeric pad digits and the
                     // navigation and editing keys; for example Ctrl+Home gives "CTRL+HOME".
-                    if (Is0_9OrA_Z(e.Key) || IsNumPad0_9(e.Key) || IsValidSpecialKey(e.Key))
+                    if (Is0_9OrA_Z(key) || IsNumPad0_9(key) || IsValidSpecialKey(key))
                     {
-                        keys = "CTRL+" + KeyToString(e.Key);
+                        keys = "CTRL+" + KeyToString(key);
                     }
-                    else if (IsF1_F12(e.Key) && (Key.F1 != e.Key && Key.F4 != e.Key && Key.F6 != e.Key && Key.F10 != e.Key))
+                    else if (IsF1_F12(key) && (Key.F1 != key && Key.F4 != key && Key.F6 != key && Key.F10 != key))
                     {
-                        keys = "CTRL+" + KeyToString(e.Key);
+                        keys = "CTRL+" + KeyToString(key);
                     }
                 }
                 else if (ModifierKeys.Alt == Keyboard.Modifiers)
                 {
                     // With Alt alone, only numeric pad digits qualify, giving for example
-                    // "ALT+NUMPAD3". WPF reports such a key as Key.System, with the real key in
-                    // SystemKey.
-                    Key key = Key.System == e.Key ? e.SystemKey : e.Key;
+                    // "ALT+NUMPAD3".
                     if (IsNumPad0_9(key))
                     {
                         keys = "ALT+" + KeyToString(key);
@@ -386,54 +387,54 @@ namespace EvnoTec.ZaldeLix.Customization
                 {
                     // Shift alone accepts digits, letters and F1–F12, but not numeric pad or
                     // navigation keys.
-                    if (Is0_9OrA_Z(e.Key) || IsF1_F12(e.Key))
+                    if (Is0_9OrA_Z(key) || IsF1_F12(key))
                     {
-                        keys = "SHIFT+" + KeyToString(e.Key);
+                        keys = "SHIFT+" + KeyToString(key);
                     }
                 }
                 else if ((ModifierKeys.Alt | ModifierKeys.Control) == Keyboard.Modifiers)
                 {
                     // Ctrl+Alt accepts digits, letters, numeric pad digits and F1–F12 with no
                     // exceptions.
-                    if (Is0_9OrA_Z(e.Key) || IsNumPad0_9(e.Key) || IsF1_F12(e.Key))
+                    if (Is0_9OrA_Z(key) || IsNumPad0_9(key) || IsF1_F12(key))
                     {
-                        keys = "CTRL+ALT+" + KeyToString(e.Key);
+                        keys = "CTRL+ALT+" + KeyToString(key);
                     }
-                    else if (IsValidSpecialKey(e.Key) && e.Key != Key.Delete)
+                    else if (IsValidSpecialKey(key) && key != Key.Delete)
                     {
-                        keys = "CTRL+ALT+" + KeyToString(e.Key);
+                        keys = "CTRL+ALT+" + KeyToString(key);
                     }
                 }
                 else if ((ModifierKeys.Control | ModifierKeys.Shift) == Keyboard.Modifiers)
                 {
-                    if (IsF1_F12(e.Key) || IsValidSpecialKey(e.Key))
+                    if (IsF1_F12(key) || IsValidSpecialKey(key))
                     {
-                        keys = "CTRL+SHIFT+" + KeyToString(e.Key);
+                        keys = "CTRL+SHIFT+" + KeyToString(key);
                     }
-                    else if (Is0_9OrA_Z(e.Key) && Key.D0 != e.Key)
+                    else if (Is0_9OrA_Z(key) && Key.D0 != key)
                     {
-                        keys = "CTRL+SHIFT+" + KeyToString(e.Key);
+                        keys = "CTRL+SHIFT+" + KeyToString(key);
                     }
                 }
                 else if ((ModifierKeys.Alt | ModifierKeys.Control | ModifierKeys.Shift) == Keyboard.Modifiers)
                 {
                     // With all three modifiers, every key group the filters know is accepted:
                     // digits, letters, numeric pad, F1–F12 and the navigation and editing keys.
-                    if (Is0_9OrA_Z(e.Key) || IsNumPad0_9(e.Key) || IsF1_F12(e.Key) || IsValidSpecialKey(e.Key))
+                    if (Is0_9OrA_Z(key) || IsNumPad0_9(key) || IsF1_F12(key) || IsValidSpecialKey(key))
                     {
                         // The prefix order here is CTRL, SHIFT, ALT, unlike the CTRL+ALT order of
                         // the two-modifier branch; KeysEditControl passes these strings to
                         // KeyCommandMap exactly as built.
-                        keys = "CTRL+SHIFT+ALT+" + KeyToString(e.Key);
+                        keys = "CTRL+SHIFT+ALT+" + KeyToString(key);
                     }
                 }
                 else if (0 == Keyboard.Modifiers)
                 {
                     // Without modifiers, only F1–F12, ESCAPE and numeric pad digits are accepted;
                     // plain letters and digits empty the box.
-                    if (IsF1_F12(e.Key) || (Key.Escape == e.Key) || IsNumPad0_9(e.Key))
+                    if (IsF1_F12(key) || (Key.Escape == key) || IsNumPad0_9(key))
                     {
-                        keys = KeyToString(e.Key);
+                        keys = KeyToString(key);
                     }
                 }
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using EvnoTec.ZaldeLix.Interop;
@@ -65,10 +66,10 @@ namespace EvnoTec.ZaldeLix.Customization
 
         private void commandSaveAs(object sender, EventArgs e)
         {
-            // The current file name is kept because Save As changes CUIFileName; the parent must
-            // swap the old name for the new one.
-            string lastMenuName = CUIFile.CUIFileName;
-            Document doc = Document.GetPartialDocument(lastMenuName);
+            // The name the document is listed under is kept because Save As changes it; the parent
+            // must swap the old name for the new one.
+            Document doc = CUIFileDoc;
+            string lastMenuName = doc?.Filename;
             if (doc != null)
             {
                 // The parent reference and the file selector are only updated when the save
@@ -151,10 +152,12 @@ namespace EvnoTec.ZaldeLix.Customization
             // The old group name is saved before RestoreBackup, because the reload may change it;
             // a changed name is renamed in the command type list.
             string oldGroupName = CUIFile.MenuGroupName != null ? CUIFile.MenuGroupName : "";
-            CUIFileDoc.RestoreBackup(reset);
-            if (string.Compare(oldGroupName, CUIFileDoc.CUIFile?.MenuGroupName) != 0)
+            // The document is taken before the restore replaces its section, which this node keeps.
+            Document doc = CUIFileDoc;
+            doc.RestoreBackup(reset);
+            if (string.Compare(oldGroupName, doc.CUIFile?.MenuGroupName) != 0)
             {
-                MainWindow.Instance.commandListControl.commandTypeComoBox?.modifyCommandType(oldGroupName, CUIFileDoc.CUIFile?.MenuGroupName);
+                MainWindow.Instance.commandListControl.commandTypeComoBox?.modifyCommandType(oldGroupName, doc.CUIFile?.MenuGroupName);
             }
             CustomizeTreeViewControl ctl = MainWindow.Instance.CustomizeTreeView;
             ctl.OnRepopulateKeepCurrent();
@@ -166,9 +169,9 @@ namespace EvnoTec.ZaldeLix.Customization
                 pcuiContainer.IsExpanded = true;
                 // After the rebuild this node is stale, so the new node for the same document is
                 // found and brought into view.
-                foreach(PartialCUIFileTVItem child in pcuiContainer.Items)
+                foreach(PartialCUIFileTVItem child in pcuiContainer.Items.OfType<PartialCUIFileTVItem>())
                 {
-                    if (child?.CUIFileDoc == CUIFileDoc)
+                    if (child?.CUIFileDoc == doc)
                     {
                         child.BringIntoView(true, false, true);
                     }

@@ -177,6 +177,11 @@ namespace EvnoTec.ZaldeLix.Customization
 				{
 					flag2 = true;
 					item.Name = e.ShortcutKeyChanged.ShortcutName();
+					// The rows of the command's other accelerators keep their own keys.
+					if (item.Object == ce)
+					{
+						item.Keys = e.ShortcutKeyChanged.ShortcutKey();
+					}
 				}
 				else if (ShortcutKeyChangeAction.TemporaryOverride == e.ShortcutKeyAction)
 				{
@@ -190,6 +195,7 @@ namespace EvnoTec.ZaldeLix.Customization
 				{
 					UidPair uidPair = null;
 					shortcutKeyListView.reinitData();
+					KeyCommandMap.reinit(Items);
 					if (!ScrollToSingleUid(item.UidPair))
 					{
 						ScrollToSingleUid(uidPair);

@@ -1,5 +1,6 @@
 // Stand-in for the ZaldeLix CAD program's API (its customization data model); not part of the editor.
 using System;
+using System.Collections.Specialized;
 using System.Windows.Media;
 
 namespace EvnoTec.ZaldeLix.Customization
@@ -18,6 +19,7 @@ namespace EvnoTec.ZaldeLix.Customization
         private string mLargeImage;
         private string mMacroAlia;
         private MacroType mType;
+        private StringCollection mTags;
         private bool mModified;
 
         [field: NonSerialized]
@@ -65,6 +67,20 @@ namespace EvnoTec.ZaldeLix.Customization
         {
             get { return mMacroAlia; }
             set { mMacroAlia = Changed(mMacroAlia, value); }
+        }
+
+        /// <summary>The words the command is found by; never null. A new list flags the command as modified.</summary>
+        public StringCollection Tags
+        {
+            get { return mTags ?? (mTags = new StringCollection()); }
+            set
+            {
+                if (mTags == value)
+                    return;
+                mTags = value;
+                mModified = true;
+                SetIsModified();
+            }
         }
 
         public string SmallImage
@@ -128,6 +144,9 @@ namespace EvnoTec.ZaldeLix.Customization
             mHelpString = other.mHelpString;
             mMacroAlia = other.mMacroAlia;
             mType = other.mType;
+            mTags = new StringCollection();
+            foreach (string tag in other.Tags)
+                mTags.Add(tag);
             SmallImage = other.mSmallImage;
             LargeImage = other.mLargeImage;
             mModified = other.mModified;
