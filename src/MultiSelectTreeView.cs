@@ -909,6 +909,8 @@ namespace EvnoTec.ZaldeLix.Customization
                 mSelectedItems.Add(item);
                 bDefaultSelectionActivated = false;
             }
+            // Clearing the list unselects the item too when it was in it, so it is selected again.
+            item.IsSelected = true;
         }
 
         protected override void OnPreviewMouseDown(MouseButtonEventArgs e)
