@@ -724,7 +724,7 @@ namespace EvnoTec.ZaldeLix.Customization
                         {
                             mouseOverTVItem?.InvalidateVisual();
                             // An alias conflict cannot be resolved by renaming, so it is shown as
-                            // an alert and rethrown, which aborts the rest of the paste.
+                            // an alert and the rest of the paste is abandoned.
                             if (ex.IsAliasConflict)
                             {
                                 string err = LocalResources.GetString("IDS_ContainSameAlias");
@@ -737,7 +737,7 @@ namespace EvnoTec.ZaldeLix.Customization
                                     mouseOverTVItem.IsInSelectedItems = true;
                                     mouseOverTVItem.IsInSelectedItems = false;
                                 }
-                                throw;
+                                return;
                             }
 
                             PasteConflictAlertWindow.DialogResult confirm = PasteConflictAlertWindow.ShowDialog(item.Header?.ToString(), getConflictMessage(item));
@@ -750,7 +750,7 @@ namespace EvnoTec.ZaldeLix.Customization
                                             mouseOverTVItem.IsInSelectedItems = true;
                                             mouseOverTVItem.IsInSelectedItems = false;
                                         }
-                                        throw;
+                                        return;
                                     }
                                 case PasteConflictAlertWindow.DialogResult.Rename:
                                     {
