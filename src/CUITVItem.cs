@@ -1344,6 +1344,8 @@ namespace EvnoTec.ZaldeLix.Customization
                 {
                     cmdList.Add(item);
                 }
+                // The commands go beside this item or into it, as copied nodes do.
+                TreeView.CurrentItemOverMode = bOnParent ? MultiSelectTreeView.TVItemOverMode.Bottom : MultiSelectTreeView.TVItemOverMode.Middle;
                 TreeView.DropCommandItems(this, cmdList);
             }
             if (MainWindow.Instance.CopiedItems[0] is CUITVItem)

@@ -28,7 +28,7 @@ namespace EvnoTec.ZaldeLix.Customization
         private int MouseDownItemSelected { get; set; }
         internal DragDropEffects DragDropEffects { get; private set; }
         internal bool DrawInsertionMarker { get; private set; }
-        internal TVItemOverMode CurrentItemOverMode { get; private set; } = TVItemOverMode.Middle;
+        internal TVItemOverMode CurrentItemOverMode { get; set; } = TVItemOverMode.Middle;
         internal TreeViewMode Mode { get; private set; }
         internal CUITVItem SelectedItem
         {
