@@ -256,9 +256,9 @@ namespace EvnoTec.ZaldeLix.Customization
                 bool existsPanelWithMatchingText = !panelSources.IsTextFree(sourcePanel.Text);
                 if (existsPanelWithMatchingText)
                 {
-                    if (cAction == ContainerCloneAction.Fail)
+                    if (cAction == ContainerCloneAction.Fail || cAction == ContainerCloneAction.ThrowException)
                         throw new DuplicateContainerException(errMessage);
-                    else if (cAction == ContainerCloneAction.Merge)
+                    else if (cAction == ContainerCloneAction.Merge || cAction == ContainerCloneAction.Rename)
                     {
                         int n = 0;
                         string newText = LocalResources.GetString("ID_MENU0048")+" " + sourceItem.Header.ToString();
