@@ -175,7 +175,7 @@ namespace EvnoTec.ZaldeLix.Customization
             // A middle drop on the toolbar itself appends after its last item.
             return commandListDrop(CUIFile, this.Toolbar, this, commandListItem, 
                 overMode == MultiSelectTreeView.TVItemOverMode.Middle ? CUITVItem.getLastItem(this) : null,
-                overMode, macroCloneAction);
+                overMode == MultiSelectTreeView.TVItemOverMode.Middle ? MultiSelectTreeView.TVItemOverMode.Bottom : overMode, macroCloneAction);
         }
         /// <summary>
         ///  return Toolbar/Menu item inserted to parent
