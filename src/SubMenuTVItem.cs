@@ -54,10 +54,10 @@ namespace EvnoTec.ZaldeLix.Customization
 
         internal override CUITVItem OnCommandListDrop(CommandListItem commandListItem, CUITVItem mouseOverTVItem, MultiSelectTreeView.TVItemOverMode overMode, MacroCloneAction macroCloneAction)
         {
-            // Drops above or below the submenu go to the parent. Only a drop onto the middle of
-            // the node adds to this menu, and the new item goes after the last child.
+            // Drops above or below the submenu go beside it, in its menu. Only a drop onto the
+            // middle of the node adds to this menu, and the new item goes after the last child.
             if (overMode != MultiSelectTreeView.TVItemOverMode.Middle)
-                return parentHandleCommandListDrop(commandListItem, mouseOverTVItem, overMode, macroCloneAction);
+                return MenuTVItem.commandListDrop(CUIFile, MenuTVItem.menuOf(Parent), Parent, commandListItem, mouseOverTVItem, overMode, macroCloneAction);
 
             return MenuTVItem.commandListDrop(CUIFile, PopMenu, this, commandListItem, CUITVItem.getLastItem(this), overMode, macroCloneAction);
         }
