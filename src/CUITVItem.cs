@@ -1764,6 +1764,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
             addToWorkspaces(panel);
             PanelTVItem newPanelTVItem = new PanelTVItem(panel, CUIFile);
+            newPanelTVItem.initChildItems();
 
             ItemCollection items = parent.Items;
             insertAfterTVItem(items, newPanelTVItem, items.Count == 0 ? null : items[items.Count - 1] as CUITVItem);
