@@ -12,9 +12,10 @@ namespace EvnoTec.ZaldeLix.Customization
         private string mDxfName;
         private DoubleClickCmd mDoubleClickCmd;
 
-        /// <summary>Makes an action and adds it to the group's double-click actions.</summary>
+        /// <summary>Makes an action with a free name ("DoubleClickAction1"...) and adds it to the group's double-click actions.</summary>
         public DoubleClickAction(MenuGroup menuGroup) : base(menuGroup)
         {
+            base.Name = MenuContainers.FreeName("DoubleClickAction", menuGroup.DoubleClickActions.IsNameFree);
             menuGroup.DoubleClickActions.Add(this);
         }
 

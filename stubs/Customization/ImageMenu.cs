@@ -1,5 +1,6 @@
 // Stand-in for the ZaldeLix CAD program's API (its customization data model); not part of the editor.
 using System;
+using System.Linq;
 
 namespace EvnoTec.ZaldeLix.Customization
 {
@@ -10,9 +11,10 @@ namespace EvnoTec.ZaldeLix.Customization
         private string mDialogTitle;
         private ImageMenuItemCollection mImageMenuItems;
 
-        /// <summary>Makes a menu and adds it to the group's image menus.</summary>
+        /// <summary>Makes a menu with a free title ("ImageMenu1"...) and adds it to the group's image menus.</summary>
         public ImageMenu(MenuGroup menuGroup) : base(menuGroup)
         {
+            mDialogTitle = MenuContainers.FreeName("ImageMenu", title => !menuGroup.ImageMenus.Cast<ImageMenu>().Any(menu => string.Equals(menu.DialogTitle, title, StringComparison.OrdinalIgnoreCase)));
             menuGroup.ImageMenus.Add(this);
         }
 
