@@ -89,6 +89,7 @@ namespace EvnoTec.ZaldeLix.Customization
             if(null != this.Launcher)
             {
                 this.Launcher.CommandID = null;
+                this.Launcher.SetIsModified();
             }
             // Returning false after clearing CommandID, unlike the true returned by sibling item
             // types, goes with the holder's slot staying in place.
