@@ -79,7 +79,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// <summary>
         /// Whether the contextual tab states node also lists the rules that no tab uses.
         /// </summary>
-        public static bool ShowEmptyRibbonTabSelector { get; set; }
+        public static bool ShowEmptyRibbonTabSelector { get; set; } = true;
 
         /// <summary>
         /// Builds the ribbon panels that the panel preview shows.
