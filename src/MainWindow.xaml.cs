@@ -892,7 +892,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 bag.SetCurrentTreeViewItem(item);
                 // searchFor lower-cases only the values, so the term is passed in lower case.
                 string searchText = dialog.IgnoreCase ? dialog.SearchText.ToLower() : dialog.SearchText;
-                ArrayList results = bag.searchFor(searchText, dialog.IgnoreCase, false);
+                ArrayList results = bag.searchFor(searchText, dialog.IgnoreCase, true);
                 if (results != null)
                 {
                     found.Add(item);
@@ -903,7 +903,7 @@ namespace EvnoTec.ZaldeLix.Customization
                             ArrayList positions = (ArrayList)results[i + 1];
                             int spec = bag.Properties.IndexOf((PropertySpec)results[i]);
                             for (int occurrence = 0; occurrence < positions.Count; occurrence++)
-                                bag.replaceIn(searchText, dialog.ReplaceText, spec, occurrence, positions, false);
+                                bag.replaceIn(searchText, dialog.ReplaceText, spec, occurrence, positions, true);
                         }
                         bag.markDirtyAndUpdate(element);
                     }
