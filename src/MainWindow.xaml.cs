@@ -642,11 +642,11 @@ namespace EvnoTec.ZaldeLix.Customization
             informationExpander.Visibility = information.HasInformation ? Visibility.Visible : Visibility.Collapsed;
 
             // The previews stay while a node inside the toolbar or the panel is selected, as a click
-            // in the preview does.
+            // in the preview does, and are rebuilt when their toolbar or panel has changed.
             Toolbar toolbar = nodeOrParent<ToolbarTVItem>(item)?.Tag as Toolbar;
             if (toolbar != null)
             {
-                if (toolbarPreviewControl.Toolbar != toolbar)
+                if (toolbarPreviewControl.Toolbar != toolbar || toolbarPreviewControl.IsDirty)
                     toolbarPreviewControl.PreviewInit(toolbar);
                 toolbarPreviewControl.SelectToolBarItem(item.Tag as ToolbarItemBase);
                 toolbarPreviewControl.ShowPreview();
@@ -665,6 +665,8 @@ namespace EvnoTec.ZaldeLix.Customization
                     panel.Source = ExpandersMgr.GetRibbonPanelSource(panelSource);
                     ribbonPanelPreviewControl.InitPreviewPanel(panel, this);
                 }
+                else if (ribbonPanelPreviewControl.IsDirty)
+                    ribbonPanelPreviewControl.UpdatePreview();
                 ribbonPanelPreviewControl.ShowPreview();
             }
             else

@@ -61,6 +61,13 @@ namespace EvnoTec.ZaldeLix.Customization
 				{
 					return true;
 				}
+				for (int i = 0; i < toolBar.Items.Count; i++)
+				{
+					if ((toolBar.Items[i] as IPreviewToolBarItem)?.ToolbarItem != Toolbar.ToolbarItems[i])
+					{
+						return true;
+					}
+				}
 				return false;
 			}
 		}

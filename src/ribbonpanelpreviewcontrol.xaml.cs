@@ -6,6 +6,7 @@
  * UpdatePreview rebuilds the source from the expanders manager and runs InitPreviewPanel again.
  * HidePreview drops the panel, so ShowPreview does nothing until a panel is set again.
  */
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using EvnoTec.Internal.Windows;
@@ -23,9 +24,13 @@ namespace EvnoTec.ZaldeLix.Customization
         internal UIElementCollection Children { get { return ribbonPanelPreviewGrid.Children; } }
         public bool PreviewShow { get { return PreviewPanel != null && Visibility == Visibility.Visible; } }
         /// <summary>
-        /// True whenever a panel is held; it is not tied to any edit.
+        /// True when the held panel no longer shows what its panel source now holds.
         /// </summary>
-        public bool IsDirty { get { return PreviewPanel == null ? false : true; } }
+        public bool IsDirty { get { return PreviewPanel?.Source?.Tag is RibbonPanelSource panelSource && describe(PreviewPanel.Source) != describe(MainWindow.ExpandersMgr.GetRibbonPanelSource(panelSource)); } }
+        private static string describe(EvnoTec.Windows.RibbonPanelSource source)
+        {
+            return source.Title + "\n" + string.Join("\n", source.Items.Select(i => i.Id + "\t" + i.Text));
+        }
         public RibbonPanelPreviewControl()
         {
             InitializeComponent();
