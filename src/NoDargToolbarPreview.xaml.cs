@@ -88,7 +88,7 @@ namespace EvnoTec.ZaldeLix.Customization
                     {
                         var img = ImageManager.GetImageSoure(StaticResources.ToolBarButtonUseLargeImage ? largeImage : smallImage,
                                                              cs.MenuGroupName,
-                                                             StaticResources.ToolBarButtonUseLargeImage);
+                                                             !StaticResources.ToolBarButtonUseLargeImage);
                         addPreviewToolbarButton(img, flyout);
                     }
                     else

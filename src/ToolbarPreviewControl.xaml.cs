@@ -129,7 +129,7 @@ namespace EvnoTec.ZaldeLix.Customization
 					getToolbarImageForFlyout(flyout, out var smallImage, out var largeImage);
 					if (smallImage != null && largeImage != null)
 					{
-						ImageSource imageSoure = ImageManager.GetImageSoure(StaticResources.ToolBarButtonUseLargeImage ? largeImage : smallImage, customizationSection.MenuGroupName, StaticResources.ToolBarButtonUseLargeImage, false);
+						ImageSource imageSoure = ImageManager.GetImageSoure(StaticResources.ToolBarButtonUseLargeImage ? largeImage : smallImage, customizationSection.MenuGroupName, !StaticResources.ToolBarButtonUseLargeImage, false);
 						addPreviewToolbarButton(imageSoure, flyout);
 					}
 					else
