@@ -703,10 +703,13 @@ namespace EvnoTec.ZaldeLix.Customization
             // Assumes the workspace item exists in the rebuilt tree; a null result would throw
             // here.
             this.SelectedWorkspaceTVItem.IsSelected = true;
+            // The check boxes set here show the workspace as it is; they run no check handler.
+            CUITVItem.InvalidCheckedUnCheckedProcessing = true;
             foreach (MainCUIFileTVItem mainTVItem in this.TreeView.Items)
             {
                 mainTVItem.EnterCustomizeWorkspaceMode(ws);                
             }
+            CUITVItem.InvalidCheckedUnCheckedProcessing = false;
 
             // File switching, opening, saving and drag-and-drop stay off while a workspace is
             // edited, so the tree cannot change under the checked items.
