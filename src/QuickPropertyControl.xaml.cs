@@ -854,6 +854,7 @@ namespace EvnoTec.ZaldeLix.Customization
 					if (current.ClassName == objectSubtype.ParentObjectType.ClassName)
 					{
 						current.SubtypeList.Remove(objectSubtype);
+						current.SetIsModified();
 						if (current.SubtypeList.Count == 0)
 						{
 							this.CurrentObjects.Remove(current);
