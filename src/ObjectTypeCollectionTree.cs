@@ -173,8 +173,8 @@ namespace EvnoTec.ZaldeLix.Customization
               classObject = classDictionary.At( oType.ClassName ) as RXClass;
             }
             
-            // A class the runtime does not know is kept, but it is disabled, flagged Changed and
-            // added without a display-name lookup.
+            // A class the runtime does not know is kept, but it and its subtypes are disabled, it is
+            // flagged Changed and added without a display-name lookup.
             if( null == classObject )
             {
               oType.isEnabled = false;
@@ -182,10 +182,7 @@ namespace EvnoTec.ZaldeLix.Customization
               int count = oType.SubtypeList.Count;
               foreach( ObjectSubtype subType in oType.SubtypeList.GetRange( 0, count ) )
               {
-                ObjectSubtype newSubType = new ObjectSubtype( 
-                  objectTypes.Owner, subType.ClassName, subType.DisplayName, subType.GUID, oType );
-                newSubType.isEnabled = false;
-                oType.SubtypeList.Add( newSubType );
+                subType.isEnabled = false;
               }
               List.Add( oType );
               continue;

@@ -229,10 +229,11 @@ namespace ObbeVo.Tests
             ObjectType line = NewType("AcDbLine", "old");
             ObjectType xref = NewType("AcDbExternalReference");
             ObjectType unknown = NewType("AcDbNoSuchClass", "Gone");
-            NewSubtype(unknown, "{GONE}", "g");
+            ObjectSubtype gone = NewSubtype(unknown, "{GONE}", "g");
             NewType("Feature").IsEntityType = false;
             ObjectTypeCollectionTree tree = new ObjectTypeCollectionTree();
 
+            tree.AddObjectTypesParsedFromCUIFile(Types);
             tree.AddObjectTypesParsedFromCUIFile(Types);
             tree.AddObjectTypesParsedFromCUIFile(null);
 
@@ -241,7 +242,8 @@ namespace ObbeVo.Tests
             Assert.Equal("External Reference", xref.DisplayName);
             Assert.False(unknown.isEnabled);
             Assert.Equal(StateIds.Changed, unknown.state);
-            Assert.Contains(unknown.SubtypeList, subtype => !subtype.isEnabled);
+            Assert.Equal(new[] { gone }, unknown.SubtypeList);
+            Assert.False(gone.isEnabled);
             Assert.Same(line, tree.GetObjectType("AcDbLine"));
             Assert.Null(tree.GetObjectType("Feature"));
         }
