@@ -43,6 +43,16 @@ namespace EvnoTec.ZaldeLix.Customization
             MainWindow.CUICommand(mode);
  
         }
+
+        /// <summary>
+        /// Opens the editor on the quick properties with the class of the object the user selected,
+        /// adding the class when the list lacks it. A solid's subtype comes as AcDb3dSolid followed
+        /// by the subtype's GUID.
+        /// </summary>
+        public static void CustomizeQuickProperties(string className)
+        {
+            QuickPropertyUtil.GetSelectedObjectInfo(className);
+        }
         #endregion
 
         #region Other Methods

@@ -97,6 +97,7 @@ namespace EvnoTec.ZaldeLix.Customization
         private static string mQuickPropertyClassName;
         private static string mQuickPropertyDisplayName;
         private static string mQuickPropertySubtypeGuid;
+        private static string mQuickPropertySubtypeName;
 
         #endregion
 
@@ -185,14 +186,15 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// Opens the editor on the quick properties with the given object class selected, adding
-        /// the class with the general settings when the list lacks it.
+        /// Opens the editor on the quick properties with the given object class (or solid subtype)
+        /// selected, adding it with the general settings when the list lacks it.
         /// </summary>
         internal static void InitForCustomizeQuickProperties(string className, string helpString, string subType, string filter3dSolid)
         {
             mQuickPropertyClassName = className;
             mQuickPropertyDisplayName = string.IsNullOrEmpty(helpString) ? className : helpString;
             mQuickPropertySubtypeGuid = filter3dSolid;
+            mQuickPropertySubtypeName = subType;
             Commands.IsInCUICommand = true;
             CUICommand(CUIMode.MainCUI);
         }
@@ -206,8 +208,13 @@ namespace EvnoTec.ZaldeLix.Customization
 
             if (mQuickPropertyClassName != null)
             {
-                selectQuickPropertyClass(tree.FindTreeViewItemByType<QuickPropertyTVItem>(mainItem.Items));
-                mQuickPropertyClassName = null;
+                // The object type tree has its rows only once the window has loaded and laid out.
+                CUITVItem quickPropertyItem = tree.FindTreeViewItemByType<QuickPropertyTVItem>(mainItem.Items);
+                Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.ContextIdle, new Action(() =>
+                {
+                    selectQuickPropertyClass(quickPropertyItem);
+                    mQuickPropertyClassName = null;
+                }));
             }
             else if (mode == CUIMode.Shortcuts)
             {
@@ -248,6 +255,18 @@ namespace EvnoTec.ZaldeLix.Customization
                 if (subtype.GUID == mQuickPropertySubtypeGuid)
                     selected = subtype;
             }
+            if (selected == objectType && !string.IsNullOrEmpty(mQuickPropertySubtypeName))
+            {
+                ObjectSubtype subtype = new ObjectSubtype(objectTypes.Owner, mQuickPropertyClassName, mQuickPropertySubtypeName, mQuickPropertySubtypeGuid, objectType);
+                objectType.SubtypeList.Add(subtype);
+                QuickPropertyUtil.InitializeObjectTypeToGeneralSettings(subtype, objectTypes);
+                // The subtype list is a plain list, so its change flags the file modified here.
+                objectType.SetIsModified();
+                UpdateObjectTypesView();
+                selected = subtype;
+            }
+            // A new view of the types gets its rows at the next layout.
+            UpdateLayout();
             SetObjectTypeAsCurrentSelection(selected);
         }
 

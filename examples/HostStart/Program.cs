@@ -1,8 +1,10 @@
 /*
  * Does what the CAD program does when it loads the editor, and no more: creates the editor's
  * command hook, hands the editor's host services to the customization library, sets the main
- * customization file given on the command line, and raises the typed command given there.
+ * customization file given on the command line, and raises the typed command given there, or,
+ * given -class and the class name of a selected object, opens the editor on its quick properties.
  * Usage: HostStart <main customization file> [CUI|SHORTCUTS|TOOLBARS|WSSETTINGS|WSSAVE]
+ *        HostStart <main customization file> -class <class name, e.g. AcDbLine or AcDb3dSolid{subtype GUID}>
  */
 using System;
 using System.IO;
@@ -19,7 +21,7 @@ namespace HostStart
         {
             if (args.Length < 1)
             {
-                Console.Error.WriteLine("Usage: HostStart <main customization file> [CUI|SHORTCUTS|TOOLBARS|WSSETTINGS|WSSAVE]");
+                Console.Error.WriteLine("Usage: HostStart <main customization file> [CUI|SHORTCUTS|TOOLBARS|WSSETTINGS|WSSAVE | -class <class name>]");
                 return 2;
             }
             // The program's WPF application, so that the editor's pack URIs resolve.
@@ -27,7 +29,10 @@ namespace HostStart
             Commands.CreateInstance();
             CustomizationSection.HostServices = CustomizationHostServices.Instance();
             Application.SetSystemVariable("MENUNAME", Path.GetFullPath(args[0]));
-            RibbonUpdataEngine.Instance().RaiseNetCommandStart(args.Length > 1 ? args[1] : "CUI");
+            if (args.Length > 2 && args[1] == "-class")
+                Commands.CustomizeQuickProperties(args[2]);
+            else
+                RibbonUpdataEngine.Instance().RaiseNetCommandStart(args.Length > 1 ? args[1] : "CUI");
             return 0;
         }
     }
