@@ -870,7 +870,8 @@ namespace EvnoTec.ZaldeLix.Customization
 
         protected void OnSelect(CUITVItem item)
         {
-            if (item == null) return;
+            // A selection made by code (BringSelectedItemsIntoView) keeps the multi-selection.
+            if (item == null || InvalidSelectedItemChanged) return;
 
             // Ctrl and Shift extend the selection only when the modifier is pressed alone,
             // multi-select is allowed, and the item shares a parent with the current selection.
