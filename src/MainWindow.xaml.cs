@@ -889,8 +889,9 @@ namespace EvnoTec.ZaldeLix.Customization
                 return;
 
             ArrayList found = new ArrayList();
+            ArrayList replaced = new ArrayList();
             foreach (object item in tree.Items)
-                findIn(item as CUITVItem, dialog, found);
+                findIn(item as CUITVItem, dialog, found, replaced);
 
             if (found.Count == 0)
             {
@@ -901,7 +902,11 @@ namespace EvnoTec.ZaldeLix.Customization
             CustPagePropertyControl.Refresh();
         }
 
-        private static void findIn(CUITVItem item, FindReplaceWindow dialog, ArrayList found)
+        /// <summary>
+        /// replaced holds the object and member of each replaced property, so that a member shown
+        /// by several nodes, such as a shared command's, is replaced once in a run.
+        /// </summary>
+        private static void findIn(CUITVItem item, FindReplaceWindow dialog, ArrayList found, ArrayList replaced)
         {
             if (item == null)
                 return;
@@ -921,8 +926,13 @@ namespace EvnoTec.ZaldeLix.Customization
                     {
                         for (int i = 0; i < results.Count; i += 2)
                         {
+                            PropertySpecWithMemberNameAndObject propertySpec = (PropertySpecWithMemberNameAndObject)results[i];
+                            Tuple<object, string> member = Tuple.Create(propertySpec.Obj, propertySpec.MemberName);
+                            if (replaced.Contains(member))
+                                continue;
+                            replaced.Add(member);
                             ArrayList positions = (ArrayList)results[i + 1];
-                            int spec = bag.Properties.IndexOf((PropertySpec)results[i]);
+                            int spec = bag.Properties.IndexOf(propertySpec);
                             for (int occurrence = 0; occurrence < positions.Count; occurrence++)
                                 bag.replaceIn(searchText, dialog.ReplaceText, spec, occurrence, positions, true);
                         }
@@ -932,7 +942,7 @@ namespace EvnoTec.ZaldeLix.Customization
             }
             item.loadSubTVItems();
             foreach (object child in item.Items)
-                findIn(child as CUITVItem, dialog, found);
+                findIn(child as CUITVItem, dialog, found, replaced);
         }
 
         #endregion
