@@ -192,8 +192,8 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// The backup sits beside the file with the backup extension. Any path error counts as no
-        /// backup.
+        /// The backup sits beside the section's file, where Save writes it, with the backup
+        /// extension. Any path error counts as no backup.
         /// </summary>
         private bool IsBackupCUIXExist
         {
@@ -203,7 +203,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
                 try
                 {
-                    string backupFile = System.IO.Path.ChangeExtension(this.mFilename, CustomizationSection.EXTENSION_BACKUP);
+                    string backupFile = System.IO.Path.ChangeExtension(CUIFile.CUIFileName, CustomizationSection.EXTENSION_BACKUP);
                     exist= System.IO.File.Exists(backupFile);
                 }
                 catch
@@ -657,18 +657,19 @@ namespace EvnoTec.ZaldeLix.Customization
         }
 
         /// <summary>
-        /// Reloads this document's content from the backup beside the file, or, when reset is set,
-        /// from the shipped copy. The file name, the parent link and the group name stay as they
-        /// were.
+        /// Reloads this document's content from the backup beside the section's file, or, when
+        /// reset is set, from the shipped copy. The section's file, the parent link and the group
+        /// name stay as they were.
         /// </summary>
         public void RestoreBackup(bool reset)
         {
             // Taken before the section is replaced, so the new one is relinked under the old group
-            // name.
+            // name and keeps the old file.
             string groupName = CUIFile.MenuGroupName ?? "";
+            string cuiFileName = CUIFile.CUIFileName;
             string backupPath = reset
-                                  ? MainWindow.UserDataCacheLangPath + System.IO.Path.GetFileName(CUIFile.CUIFileName)
-                                  : System.IO.Path.ChangeExtension(mFilename, CustomizationSection.EXTENSION_BACKUP);
+                                  ? MainWindow.UserDataCacheLangPath + System.IO.Path.GetFileName(cuiFileName)
+                                  : System.IO.Path.ChangeExtension(cuiFileName, CustomizationSection.EXTENSION_BACKUP);
             // Read from the old section so that partials it listed get reopened if they are no
             // longer open.
             var partialFiles = CUIFile.PartialCuiFiles;
@@ -684,9 +685,9 @@ namespace EvnoTec.ZaldeLix.Customization
 
                 CustomizationSection parentCUI = CUIFile.ParentCUI;
                 CUIFile = new CustomizationSection(backupPath);
-                // The loaded content keeps the document's own path, so later saves go back to the
+                // The loaded content keeps the section's own file, so later saves go back to the
                 // user file and not to the source.
-                CUIFile.CUIFileName = mFilename;
+                CUIFile.CUIFileName = cuiFileName;
                 CUIFile.updateParentCUI(parentCUI, groupName);
 
                 if (MainWindow.Instance != null)
@@ -700,7 +701,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 {
                     // A reset writes the shipped content over the user file at once, while a
                     // restore is only marked modified.
-                    CUIFile.SaveAs(mFilename);
+                    CUIFile.SaveAs(cuiFileName);
                 }
 
                 foreach (string strPartial in partialFiles)

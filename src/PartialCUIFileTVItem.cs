@@ -90,14 +90,18 @@ namespace EvnoTec.ZaldeLix.Customization
             CustomizeTreeViewControl ctl = MainWindow.Instance?.customizeTreeViewControl;
 
             // The file is removed from the parent's partial list before the document is dropped,
-            // while CUIFile is still reachable through this node.
-            this.Parent?.CUIFile.RemovePartialMenu(this.CUIFile);
+            // while CUIFile is still reachable through this node. The list may name the file
+            // otherwise than its section (a bare name found on the support path), so the entry
+            // is the one that opens this node's document, and it is also the document's key.
+            Document doc = CUIFileDoc;
+            string listedName = this.Parent?.CUIFile.PartialCuiFiles.Cast<string>().FirstOrDefault(name => doc != null && Document.GetPartialDocument(name) == doc) ?? CUIFile.CUIFileName;
+            this.Parent?.CUIFile.RemovePartialMenu(listedName, this.CUIFile);
 
             CustomizationSection custSection = this.Tag as CustomizationSection;
             // The group name is read before the file is removed so it can still be taken out of
             // the command type list; a null name becomes an empty string.
             string menuGrpName = custSection.MenuGroupName != null ? custSection.MenuGroupName : "";
-            Document.RemovePartialFile(custSection.CUIFileName);
+            Document.RemovePartialFile(listedName);
             parentItem?.Items.Remove(this);
             // Selector refresh and command list rebuild only run when the selector index is 0 or
             // 1; any other index, or no selector, skips them.

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using EvnoTec.ZaldeLix.Customization;
 using Xunit;
+using CoreApplication = EvnoTec.ZaldeLix.ApplicationServices.Core.Application;
 
 namespace ObbeVo.Tests
 {
@@ -96,6 +97,29 @@ namespace ObbeVo.Tests
 
             Assert.True(doc.CanBeRestored);
             Assert.False(OpenedInCuiCommand(file, true).CanBeRestored);
+        }
+
+        // A partial listed by a bare name is opened from the support path, and saved and backed
+        // up there, not in the working folder.
+        [Fact]
+        public void CanBeRestored_ForAFileFoundOnTheSupportPath()
+        {
+            SavedFile("DocumentTestsPart.cuix");
+            object supportPath = CoreApplication.GetSystemVariable("SUPPORTPATH");
+            CoreApplication.SetSystemVariable("SUPPORTPATH", mDir);
+            CustomizationSection.HostServices = CustomizationHostServices.Instance();
+            try
+            {
+                Document doc = OpenedInCuiCommand("DocumentTestsPart.cuix");
+                doc.Save();
+
+                Assert.True(doc.CanBeRestored);
+            }
+            finally
+            {
+                CustomizationSection.HostServices = null;
+                CoreApplication.SetSystemVariable("SUPPORTPATH", supportPath);
+            }
         }
 
         [Fact]
