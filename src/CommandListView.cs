@@ -381,8 +381,12 @@ namespace EvnoTec.ZaldeLix.Customization
                     ListViewItem listViewItem = ObbeVoUtil.FindVisualParent<ListViewItem>(element);
 
                     // e.Handled stays true even when no drag starts, which keeps the ListView from
-                    // extending the selection while dragging.
-                    if (true == listViewItem?.IsSelected && 0 < SelectedItems.Count)
+                    // extending the selection while dragging. The drag starts only past the system's
+                    // drag distance from the press, so a click keeps its MouseUp.
+                    Point mouseMovePoint = e.GetPosition(this);
+                    if (true == listViewItem?.IsSelected && 0 < SelectedItems.Count &&
+                        (Math.Abs(mouseMovePoint.X - mMouseDownPoint.X) >= SystemParameters.MinimumHorizontalDragDistance ||
+                         Math.Abs(mouseMovePoint.Y - mMouseDownPoint.Y) >= SystemParameters.MinimumVerticalDragDistance))
                     {
                         DoDragDrop();
                     }
