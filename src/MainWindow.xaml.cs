@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Globalization;
@@ -889,7 +890,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 return;
 
             ArrayList found = new ArrayList();
-            ArrayList replaced = new ArrayList();
+            HashSet<Tuple<object, string>> replaced = new HashSet<Tuple<object, string>>();
             foreach (object item in tree.Items)
                 findIn(item as CUITVItem, dialog, found, replaced);
 
@@ -906,7 +907,7 @@ namespace EvnoTec.ZaldeLix.Customization
         /// replaced holds the object and member of each replaced property, so that a member shown
         /// by several nodes, such as a shared command's, is replaced once in a run.
         /// </summary>
-        private static void findIn(CUITVItem item, FindReplaceWindow dialog, ArrayList found, ArrayList replaced)
+        private static void findIn(CUITVItem item, FindReplaceWindow dialog, ArrayList found, HashSet<Tuple<object, string>> replaced)
         {
             if (item == null)
                 return;
@@ -927,10 +928,8 @@ namespace EvnoTec.ZaldeLix.Customization
                         for (int i = 0; i < results.Count; i += 2)
                         {
                             PropertySpecWithMemberNameAndObject propertySpec = (PropertySpecWithMemberNameAndObject)results[i];
-                            Tuple<object, string> member = Tuple.Create(propertySpec.Obj, propertySpec.MemberName);
-                            if (replaced.Contains(member))
+                            if (!replaced.Add(Tuple.Create(propertySpec.Obj, propertySpec.MemberName)))
                                 continue;
-                            replaced.Add(member);
                             ArrayList positions = (ArrayList)results[i + 1];
                             int spec = bag.Properties.IndexOf(propertySpec);
                             for (int occurrence = 0; occurrence < positions.Count; occurrence++)
