@@ -263,14 +263,14 @@ namespace EvnoTec.ZaldeLix.Customization
             }
         }
         /// <summary>
-        /// loadSubTVItems runs only after the count check, so an unloaded item whose only child is
-        /// the placeholder still loads before its last child is returned.
+        /// loadSubTVItems runs before the count check, so an unloaded item whose only child is
+        /// the placeholder loads first and the check sees its real children.
         /// </summary>
         internal static CUITVItem getLastItem(CUITVItem item)
         {
+            item?.loadSubTVItems();
             if (item?.Items != null && item.Items.Count > 0)
             {
-                item.loadSubTVItems();
                 return (item.Items[item.Items.Count - 1] as CUITVItem);
             }
             return null;
@@ -1460,7 +1460,11 @@ namespace EvnoTec.ZaldeLix.Customization
                             ((ElementBase)Tag).SetIsModified();
                         MainWindow.Instance.CustPagePropertyControl.Refresh();
                     }
-                    catch (Exception) { }
+                    catch (Exception ex)
+                    {
+                        UpdateLabel();
+                        MainWindow.ShowAlert(ex.Message);
+                    }
                 }
                 else
                 {
