@@ -101,6 +101,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
 			// Subscribed once per call, after the items are built, whether or not any item was
 			// added.
+			macroGroups.Owner.MacroNameChanged -= new MacroNameChangedEventHandler(commandListControl.updateItem);
 			macroGroups.Owner.MacroNameChanged += new MacroNameChangedEventHandler(commandListControl.updateItem);
 		}
 		// 把一个指令项目添加到指令列表控件中
