@@ -79,9 +79,9 @@ namespace EvnoTec.ZaldeLix.Customization
             {
                 string tempStr = returnExpression.Substring(0, leftBracketIndex);
 
-                int rightBracket2Index = returnExpression.IndexOf(")");
-                // The ')' is searched from the start, so when it comes before '(' the tail it
-                // keeps includes the '(' part.
+                int rightBracket2Index = returnExpression.IndexOf(")", leftBracketIndex);
+                // The ')' is searched from the '(' onward, so a ')' before it is kept in the
+                // prefix.
                 if (rightBracket2Index >= 0)
                 {
                     string tempStr2 = returnExpression.Substring((rightBracket2Index + 1), returnExpression.Length - (rightBracket2Index + 1));

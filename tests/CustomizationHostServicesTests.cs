@@ -26,6 +26,7 @@ namespace ObbeVo.Tests
         {
             Assert.Equal("getvarx", mServices.GetDieselEvalString("getvar(periodicrevision)x"));
             Assert.Equal("(a)b", mServices.GetDieselEvalString("(a)b"));
+            Assert.Equal("a)bd", mServices.GetDieselEvalString("a)b(c)d"));
             Assert.Equal("Line", mServices.GetDieselEvalString("Line"));
             Assert.Null(mServices.GetDieselEvalString(null));
         }
