@@ -638,7 +638,7 @@ namespace EvnoTec.ZaldeLix.Customization
                         // MergeOrAddTabToWorkspace can return tabs from more than one menu group
                         // for the same tab source, so all of them are added.
                         ICollection workspaceTabs = cui.MergeOrAddTabToWorkspace(ws, tsItem.TabSource);
-                        if (workspaceTabs == null || workspaceTabs.Count != 0)
+                        if (workspaceTabs != null && workspaceTabs.Count != 0)
                         {
                             foreach (object workspaceTab in workspaceTabs)
                             {
