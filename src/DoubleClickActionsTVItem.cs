@@ -83,7 +83,7 @@ namespace EvnoTec.ZaldeLix.Customization
         DoubleClickAction dblAction = DoubleClickActions[i];
         string dxfName = dblAction?.DxfName;
 
-        if (string.IsNullOrEmpty(dxfName))
+        if (string.IsNullOrEmpty(dxfName) || i >= Items.Count || !(Items[i] is DoubleClickActionTVItem))
         {
           continue;
         }
