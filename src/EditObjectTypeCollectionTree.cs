@@ -101,11 +101,12 @@ namespace EvnoTec.ZaldeLix.Customization
 
             // Any exception in the loop or in makeXref ends the build quietly, and entries added
             // so far stay in the list.
+            Database database = null;
             try
             {
                 // This new database receives the sample entities created below, which are used to
                 // read display names.
-                Database database = new Database();
+                database = new Database();
 
                 using (database.TransactionManager.StartTransaction())
                 {
@@ -125,9 +126,9 @@ namespace EvnoTec.ZaldeLix.Customization
                     for (index = 1; index < count + 1; index++)
                     {
                         RXClass rxClass = classDict.At(index) as RXClass;
-                        string rxCName = rxClass.Name;
                         if (rxClass == null)
                             continue;
+                        string rxCName = rxClass.Name;
 
                         if (!QuickPropertyUtil.IsObjectType(rxClass, filterClass))
                             continue;
@@ -248,6 +249,11 @@ namespace EvnoTec.ZaldeLix.Customization
             }
             catch (System.Exception)
             {
+            }
+            finally
+            {
+                if (database != null)
+                    database.Dispose();
             }
         }
 

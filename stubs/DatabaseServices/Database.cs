@@ -8,7 +8,7 @@ namespace EvnoTec.ZaldeLix.DatabaseServices
     /// A drawing database: a block table that holds model space, and the objects added to it,
     /// each with an id that its transactions resolve.
     /// </summary>
-    public class Database
+    public class Database : IDisposable
     {
         private static readonly Dictionary<IntPtr, DBObject> sObjects = new Dictionary<IntPtr, DBObject>();
         private static long sLastHandle;
@@ -45,6 +45,19 @@ namespace EvnoTec.ZaldeLix.DatabaseServices
             }
             obj.SetDatabase(this, id);
             return id;
+        }
+
+        /// <summary>Drops the objects of this database from the id table.</summary>
+        public void Dispose()
+        {
+            lock (sObjects)
+            {
+                foreach (KeyValuePair<IntPtr, DBObject> entry in new List<KeyValuePair<IntPtr, DBObject>>(sObjects))
+                {
+                    if (entry.Value.Database == this)
+                        sObjects.Remove(entry.Key);
+                }
+            }
         }
 
         /// <summary>The object of that id, else null.</summary>
