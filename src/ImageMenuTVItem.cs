@@ -85,8 +85,8 @@ namespace EvnoTec.ZaldeLix.Customization
       }
 
       bool insertAfter = overMode != MultiSelectTreeView.TVItemOverMode.Head;
-      // When nothing is under the mouse the index stays at -1, and that same value is passed to
-      // both the model and Items.Insert.
+      // When nothing is under the mouse the index stays at -1, that value is passed to the model,
+      // and the new tree item is appended.
       int insertIndex = -1;
       if (mouseOverTVItem != null)
       {
@@ -96,7 +96,10 @@ namespace EvnoTec.ZaldeLix.Customization
 
       ImageMenuItem newMenuItem = new ImageMenuItem(ImageMenu, newMenuMacro, insertIndex);
       CUITVItem newCUITVItem = new ImageSlideTVItem(newMenuItem, CUIFile);
-      Items.Insert(insertIndex, newCUITVItem);
+      if (insertIndex < 0)
+        Items.Add(newCUITVItem);
+      else
+        Items.Insert(insertIndex, newCUITVItem);
       return newCUITVItem;
     }
 
