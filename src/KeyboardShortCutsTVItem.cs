@@ -46,8 +46,9 @@ namespace EvnoTec.ZaldeLix.Customization
         targetCUITVItem = MultiSelectTreeView.FindTreeViewItem(LocalResources.GetString("ID_INFO3730"), Items);
         if (targetCUITVItem == null)
         {
-          // If there is no shortcut-keys child, the target stays null and the drop is ignored.
+          // otherwise we will have to create a new ShortcutKeysTVItem
           AcceleratorCollection shortcutKeyCollection = CUIFile.MenuGroup.Accelerators;
+          targetCUITVItem = new ShortcutKeysTVItem(shortcutKeyCollection, CUIFile);
         }
       }
       else if (sourceItem is TemporaryOverrideTVItem)
