@@ -537,10 +537,11 @@ namespace EvnoTec.ZaldeLix.Customization
             else if (Key.Escape == e.Key)
             {
                 // Escape shrinks the multi-selection to the tree's own selected item.
+                object treeSelItem = base.SelectedItem;
                 ClearSelectedItems();
-                if (base.SelectedItem != null)
+                if (treeSelItem != null)
                 {
-                    mSelectedItems.Add(base.SelectedItem);
+                    mSelectedItems.Add(treeSelItem);
                     bDefaultSelectionActivated = false;
                 }
                 e.Handled = true;
@@ -1286,7 +1287,9 @@ namespace EvnoTec.ZaldeLix.Customization
             this.Focus();
             // A new delegate instance still removes the handler, because delegates compare by
             // target and method.
-            vItem.Loaded -= new RoutedEventHandler(bringSelectedItemsIntoViewAfterLoaded);
+            var loadedItem = sender as CUITVItem;
+            if (loadedItem != null)
+                loadedItem.Loaded -= new RoutedEventHandler(bringSelectedItemsIntoViewAfterLoaded);
         }
 
         internal void pasteTreeViewItem(CUITVItem parentItem, ArrayList itemsCopied, CUITVItem itemPasted)
@@ -1495,6 +1498,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 // given a valid route.
                 if (mouseOverTVItem == dragTVItemOwner || this.isOverChild(mouseOverTVItem, dragTVItemOwner))
                 {
+                    ItemRoute = string.Empty;
                     this.DragDropEffects = e.Effects;
                     DrawInsertionMarker = false;
                     return;
