@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -12,6 +13,8 @@ namespace EvnoTec.ZaldeLix.Customization
     public partial class NoDargToolbarPreview : UserControl
     {
         internal Toolbar Toolbar { get; set; }
+
+        private static readonly HashSet<Toolbar> mFlyoutToolbarsInSearch = new HashSet<Toolbar>();
 
         /// <summary>
         /// False while PreviewInit is rebuilding the items, because the toolbar is collapsed until
@@ -171,11 +174,18 @@ namespace EvnoTec.ZaldeLix.Customization
                     largeImage = button.MenuMacroReference.macro.LargeImage;
                 }
 
-                if (flyout1 is not null)
+                if (flyout1 is not null && mFlyoutToolbarsInSearch.Add(toolbar))
                 {
-                    // Recursion has no depth guard, so flyouts that point to each other in a cycle
-                    // would never end.
-                    getToolbarImageForFlyout(flyout1, out smallImage, out largeImage);
+                    // Toolbars already in the current search are skipped, so flyouts that point to
+                    // each other in a cycle end the search.
+                    try
+                    {
+                        getToolbarImageForFlyout(flyout1, out smallImage, out largeImage);
+                    }
+                    finally
+                    {
+                        mFlyoutToolbarsInSearch.Remove(toolbar);
+                    }
                 }
             }
         }
