@@ -290,6 +290,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
                 // remove dragged rows from source
                 ArrayList itemsToMove = new ArrayList();
+                int targetRowIndex = insertPanelRow != null ? insertPanelRow.RowIndex : 0;
 
                 foreach (object draggedObject in draggedElements)
                 {
@@ -298,7 +299,7 @@ namespace EvnoTec.ZaldeLix.Customization
                         PanelRowTVItem item = draggedObject as PanelRowTVItem;
                         itemsToMove.AddRange(item.CUIElements);
                         // update if on the same tool panel and dragged item is above target
-                        if (insertPanelRow != null && item.ToolPanel == insertToolPanel && item.RowIndex < insertPanelRow.RowIndex)
+                        if (insertPanelRow != null && item.ToolPanel == insertToolPanel && item.RowIndex < targetRowIndex)
                             insertPanelRow.UpdateIndex(-1, true);
                     }
                 }
@@ -506,6 +507,7 @@ namespace EvnoTec.ZaldeLix.Customization
             // end of the row.
             int insertIndex = editLayoutItemTag != null ? toolPanel.ToolbarItems.IndexOf(editLayoutItemTag as ToolbarItemBase) : toolPanel.indexOfRowBreak((parentItem as PanelRowTVItem).RowIndex);
             MultiSelectTreeView tvParent = parentItem.TreeView;
+            int treeIndex = insertIndex - toolPanel.indexOfRowStart((parentItem as PanelRowTVItem).RowIndex);
 
             if (commandListItem.Source == CommandList.ToolBarControl)
             {
@@ -513,8 +515,8 @@ namespace EvnoTec.ZaldeLix.Customization
                 ControlType type = (ControlType)Enum.Parse(typeof(ControlType), commandListItem.Uid, false);
                 ToolbarControl ctrl = new ToolbarControl(type, toolPanel, insertIndex);
                 CUITVItem newTVItem = new PanelControlTVItem(ctrl, custSection);
-                // The tool panel index is also used as the tree child index.
-                parentItem.Items.Insert(insertIndex, newTVItem);
+                // The tree child index is the tool panel index relative to the row start.
+                parentItem.Items.Insert(treeIndex, newTVItem);
                 return tvParent.FindTreeViewItemByTag(ctrl, parentItem.Items);
             }
             else
@@ -525,7 +527,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
                 ToolbarButton button = new ToolbarButton(sourceMenuMacro.ElementID, null, toolPanel, insertIndex);
                 CUITVItem newTVItem = new PanelItemTVItem(button, custSection);
-                parentItem.Items.Insert(insertIndex, newTVItem);
+                parentItem.Items.Insert(treeIndex, newTVItem);
                 return tvParent.FindTreeViewItemByTag(button, parentItem.Items);
             }
         }
