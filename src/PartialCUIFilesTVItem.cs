@@ -52,7 +52,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 }
 
                 //The new insertion index
-                CustomizationSection insertionSection = (mouseOverTVItem != null) ? mouseOverTVItem.Tag as CustomizationSection : null;
+                CustomizationSection insertionSection = (insertionItem != null) ? insertionItem.Tag as CustomizationSection : null;
                 // With no target section the items go to the end; otherwise they go at the
                 // target's index taken after removal, so dragged items keep their own order there.
                 int insertIndex = (insertionSection == null) ? (cuifs as StringCollection).Count : (cuifs as CuiFileCollectionBase).IndexOf(insertionSection.CUIFileName);
