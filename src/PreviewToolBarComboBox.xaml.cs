@@ -197,7 +197,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
         protected override void OnDrop(DragEventArgs e)
         {
-            base.OnPreviewDrop(e);
+            base.OnDrop(e);
             DragDropManager.OnDrop(this, e);
         }
 
