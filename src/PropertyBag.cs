@@ -195,7 +195,7 @@ namespace EvnoTec.ZaldeLix.Customization
       {
         // Turns the edited text back into the member's own type, so the value that is written back
         // has the same type it was read with.
-        oldValue = prop.ConvertFromString((string)oldValue);
+        oldValue = prop.ConvertFromString(strOld);
       }
       
       return oldValue;
@@ -697,7 +697,7 @@ namespace EvnoTec.ZaldeLix.Customization
           return false;
 
         // A reset is offered only when a default exists and the current value differs from it.
-        return !GetValue( component ).Equals( Item.DefaultValue );
+        return !object.Equals( GetValue( component ), Item.DefaultValue );
       }
       public override object GetValue( object component )
       {
