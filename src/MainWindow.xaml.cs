@@ -179,6 +179,9 @@ namespace EvnoTec.ZaldeLix.Customization
             }
             finally
             {
+                // The host's static notice would otherwise keep the closed window's grid alive.
+                if (Instance != null)
+                    Util.PropertyUpdated -= Instance.CustPagePropertyControl.propertyUpdated;
                 Instance = null;
                 Document.CloseAll();
                 Commands.IsInCUICommand = false;

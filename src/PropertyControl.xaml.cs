@@ -118,19 +118,25 @@ namespace EvnoTec.ZaldeLix.Customization
 
             if (bag.BagContainsType(typeof(WorkspaceDockableWindow)))
             {
+                bag.AfterSetValue -= WSESWAfterSetValue;
+                bag.BeforeSetValue -= WSESWBeforeSetValue;
                 bag.AfterSetValue += WSESWAfterSetValue;
                 bag.BeforeSetValue += WSESWBeforeSetValue;
             }
             if (bag.BagContainsType(typeof(ScreenMenu)))
             {
+                bag.BeforeSetValue -= ScreenMenuLinesBeforeSetValue;
                 bag.BeforeSetValue += ScreenMenuLinesBeforeSetValue;
             }
             if (bag.BagContainsType(typeof(TabletMenu)))
             {
+                bag.BeforeSetValue -= TabletMenuLinesBeforeSetValue;
                 bag.BeforeSetValue += TabletMenuLinesBeforeSetValue;
             }
             if (bag.BagContainsType(typeof(Workspace)))
             {
+                bag.BeforeSetValue -= WorkspaceBeforeSetValue;
+                bag.SetValue -= WorkspaceSetValue;
                 bag.BeforeSetValue += WorkspaceBeforeSetValue;
                 bag.SetValue += WorkspaceSetValue;
 
@@ -155,6 +161,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 // several are editable. The handler re-checks the member name itself.
                 if (-1 < indexWanted && !bag.Properties[indexWanted].ReadOnly)
                 {
+                    bag.BeforeSetValue -= positiveIntegerBeforeSetValue;
                     bag.BeforeSetValue += positiveIntegerBeforeSetValue;
                     break;
                 }
@@ -165,11 +172,13 @@ namespace EvnoTec.ZaldeLix.Customization
             // The ElementID and Name validators are attached only when those specs are editable.
             if (indexOfElementID >= 0 && !bag.Properties[indexOfElementID].ReadOnly)
             {
+                bag.BeforeSetValue -= UIDBeforeSetValue;
                 bag.BeforeSetValue += UIDBeforeSetValue;
             }
             int indexOfName = bag.Properties.IndexOfMemberName("Name");
             if (indexOfName >= 0 && !bag.Properties[indexOfName].ReadOnly)
             {
+                bag.BeforeSetValue -= NameBeforeSetValue;
                 bag.BeforeSetValue += NameBeforeSetValue;
             }
         }
@@ -756,6 +765,11 @@ namespace EvnoTec.ZaldeLix.Customization
             // Util.PropertyUpdated.
             PropertyBag bag = new PropertyBagWithObjects(e.PropertyUpdated.CustomizationSection);
             e.PropertyUpdated.FillPropertyBag(bag);
+            if (e.PropertyUpdated.CustomizationSection.ReadOnly)
+            {
+                foreach (PropertySpec prop in bag.Properties)
+                    prop.ReadOnly = true;
+            }
             SetProperties(bag);
         }
 
