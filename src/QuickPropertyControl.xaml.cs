@@ -229,9 +229,10 @@ namespace EvnoTec.ZaldeLix.Customization
 			}
 			// An exception ends the whole pass and is swallowed, so types not yet reached keep
 			// uninitialized collections.
+			Database database = null;
 			try
 			{
-				Database database = new Database();
+				database = new Database();
 				RXClass propFilterCustomizationPE = SystemObjects.ClassDictionary.At("AcDbPropertyFilterCustomizationPE") as RXClass;
 				if (null == propFilterCustomizationPE)
 				{
@@ -347,12 +348,19 @@ namespace EvnoTec.ZaldeLix.Customization
 			catch
 			{
 			}
+			finally
+			{
+				if (database != null)
+				{
+					database.Dispose();
+				}
+			}
 		}
 
 		/// <summary>
 		/// Builds the categories for one type or subtype from its temporary entity. It returns
 		/// unchanged when the id is invalid, the collection is missing or it is already
-		/// initialized. If GetProperties succeeds but reports no categories, the collection stays
+		/// initialized. If GetProperties fails or reports no categories, the collection stays
 		/// uninitialized.
 		/// </summary>
 		private void initAllCategoriesAndProperties(RXClass rXClass, ObjectType objectType, ObjectId objectId, Entity entity)
@@ -367,7 +375,7 @@ namespace EvnoTec.ZaldeLix.Customization
 			}
 			List<ObjectPropertyCategory> list = new List<ObjectPropertyCategory>();
 			QuickPropertyObjectInfo quickPropertyObjectInfo = new QuickPropertyObjectInfo();
-			if (ObjectPropertyManagerProperties.GetProperties(objectId, quickPropertyObjectInfo) && quickPropertyObjectInfo.Categories.Count <= 0)
+			if (!ObjectPropertyManagerProperties.GetProperties(objectId, quickPropertyObjectInfo) || quickPropertyObjectInfo.Categories.Count <= 0)
 			{
 				return;
 			}
