@@ -467,6 +467,7 @@ namespace EvnoTec.ZaldeLix.Customization
             {
                 return;
             }
+            Database db = null;
             try
             {
                 string subType = "";
@@ -482,7 +483,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 }
                 // The scratch database receives the sample entities, so the user's drawing is
                 // untouched.
-                Database db = new Database();
+                db = new Database();
 
                 RXClass runtime = SystemObjects.ClassDictionary.At("AcDbPropertyFilterCustomizationPE") as RXClass;
                 if (null == runtime)
@@ -557,6 +558,10 @@ namespace EvnoTec.ZaldeLix.Customization
             catch
             {
             }
+            finally
+            {
+                db?.Dispose();
+            }
         }
 
         internal static void GetAllProperties(ObjectType objectType)
@@ -565,9 +570,10 @@ namespace EvnoTec.ZaldeLix.Customization
             {
 				return;
 			}
+            Database db = null;
             try
             {
-                Database db = new Database();
+                db = new Database();
                 RXClass runtime = SystemObjects.ClassDictionary.At("AcDbPropertyFilterCustomizationPE") as RXClass;
                 if (null == runtime)
                 {
@@ -625,6 +631,10 @@ namespace EvnoTec.ZaldeLix.Customization
             }
             catch
             {
+            }
+            finally
+            {
+                db?.Dispose();
             }
 		}
 
