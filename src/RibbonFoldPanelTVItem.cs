@@ -156,7 +156,7 @@ namespace EvnoTec.ZaldeLix.Customization
             // Dropping on the middle of the panel appends after its last child; Before and After
             // use the hovered child as the anchor.
             CUITVItem ret = CommandListDrop(CUIFile, this.Tag as RibbonItem, this,
-                commandListItem, (MultiSelectTreeView.TVItemOverMode.Middle == overMode) ? getLastItem(this) : null, overMode, macroCloneAction);
+                commandListItem, (MultiSelectTreeView.TVItemOverMode.Middle == overMode) ? getLastItem(this) : mouseOverTVItem, overMode, macroCloneAction);
 
             return ret;
         }
