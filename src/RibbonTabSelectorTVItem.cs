@@ -53,9 +53,8 @@ namespace EvnoTec.ZaldeLix.Customization
                 RibbonTabSource rs = CUIFile.MenuGroup.RibbonRoot.FindTab(tabID);
                 if(rs == null)
                 {
-                    // Listing stops at the first ID that has no tab, so later tabs are not shown
-                    // even if they exist.
-                    break;
+                    // An ID that has no tab is skipped; later tabs are still shown.
+                    continue;
                 }
                 RibbonTabTVItem sp = new RibbonTabTVItem(rs, CUIFile);
                 this.Items.Add(sp);
@@ -147,7 +146,7 @@ namespace EvnoTec.ZaldeLix.Customization
             if (item != null && tvItem != null)
             {
                 string id = item.ElementID;
-                if(TabSelector.Contains(id))
+                if(TabSelector.Contains(id) && id != tvItem.TabSource.ElementID)
                 {
                     // The ID is removed before it is inserted, so the tab is moved and never
                     // listed twice. If Insert fails the ID stays removed and the node is not
