@@ -171,9 +171,13 @@ namespace EvnoTec.ZaldeLix.Customization
                 TabSource.Items.Add(newPanelSourceReference);
 
             RibbonPanelSourceReferenceTVItem tvSourceItem = new RibbonPanelSourceReferenceTVItem(newPanelSourceReference, CUIFile);
-            // The tree node is always appended at the end, so its place can differ from the data
-            // order until the children are rebuilt.
-            this.Items.Add(tvSourceItem);
+            // The tree node goes before the target reference when it is a child here; otherwise
+            // it is appended at the end.
+            int tvIndex = (mouseTVItem != null && mouseTVItem.PanelSourceReference != null) ? this.Items.IndexOf(mouseTVItem) : -1;
+            if (tvIndex >= 0)
+                this.Items.Insert(tvIndex, tvSourceItem);
+            else
+                this.Items.Add(tvSourceItem);
             Ribbon.SetIsModified();
 
             return tvSourceItem.Tag;
