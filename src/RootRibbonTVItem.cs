@@ -547,7 +547,8 @@ namespace EvnoTec.ZaldeLix.Customization
                             // Nested items are always cloned in toolbar mode, so a nested flyout
                             // inside a dashboard one resolves against toolbars.
                             newRibbonItem = CloneToolbarOrDashBoardItem(flyoutButton, sb, true);
-                            sb.Items.Add(newRibbonItem);
+                            if (newRibbonItem != null)
+                                sb.Items.Add(newRibbonItem);
 
                             // The split button takes its images from the first macro button found
                             // while it still has none.
@@ -580,7 +581,8 @@ namespace EvnoTec.ZaldeLix.Customization
                         foreach (ToolbarItemBase panelItem in flyoutToolPanel.ToolbarItems)
                         {
                             newRibbonItem = CloneToolbarOrDashBoardItem(panelItem, sb, true);
-                            sb.Items.Add(newRibbonItem);
+                            if (newRibbonItem != null)
+                                sb.Items.Add(newRibbonItem);
 
                             if (sb.SmallImage == null && sb.LargeImage == null)
                             {
