@@ -70,6 +70,7 @@ namespace EvnoTec.ZaldeLix.Customization
             if (LazyLoad && TabSources.Count > 0)
             {
                 createPlaceholderItem();
+                return;
             }
             foreach (RibbonTabSource tabSource in TabSources)
             {
