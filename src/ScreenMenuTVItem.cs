@@ -135,6 +135,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 if (firstEmptyItem != null)
                 {
                     firstEmptyItem.MacroID = menuMac.ElementID ;
+                    firstEmptyItem.Name = menuMac.macro.Name;
                     // The tree item is found by its Tag, so it is the item that shows the line
                     // just filled.
                     CUITVItem TNewLineItem = TreeView.FindTreeViewItemByTag(firstEmptyItem, Items);
