@@ -202,7 +202,7 @@ namespace EvnoTec.ZaldeLix.Customization
             if (!surface.IsNameFree(origOver.Name))
             {
                 if (cAction == ContainerCloneAction.Fail)
-                    throw new DuplicateContainerException(label);
+                    throw new DuplicateContainerException(origOver.Name);
                 else if (cAction == ContainerCloneAction.Copy)
                 {
                     // Get a free name for the temporary override.
