@@ -157,7 +157,7 @@ namespace EvnoTec.ZaldeLix.Customization
             if (parentFlyout != null) parent = parentFlyout.Toolbar;
             // Returns false when the flyout is no longer in the parent toolbar, leaving the tree
             // unchanged.
-            if (parent.ToolbarItems.Contains(this.Tag as ToolbarFlyout))
+            if (parent != null && parent.ToolbarItems.Contains(this.Tag as ToolbarFlyout))
             {
                 parent.ToolbarItems.Remove(this.Tag as ToolbarFlyout);
                 return true;
