@@ -94,6 +94,10 @@ namespace EvnoTec.ZaldeLix.Customization
 			{
 				return;
 			}
+			if (Toolbar != null)
+			{
+				Toolbar.ToolbarNameChanged -= setToolbarTitle;
+			}
 			Toolbar = toolbar;
 			Toolbar.ToolbarNameChanged += setToolbarTitle;
 			toolBar.Header = Toolbar.Name;
