@@ -312,7 +312,7 @@ namespace EvnoTec.ZaldeLix.Customization
                         newTbTVItem.reInitChildItems();
                         // Kept collapsed so the new toolbar does not expand in the Toolbars
                         // branch.
-                        newTbTVItem.Visibility = Visibility.Collapsed;
+                        newTbTVItem.IsExpanded = false;
                     }
                 }
             }
