@@ -55,7 +55,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Uid?.GetHashCode() ?? 0;
 		}
 
 		public static bool operator ==(UidPair a, UidPair b)

@@ -22,6 +22,7 @@ namespace ObbeVo.Tests
 
             Assert.True(pair == new UidPair(section, "ID_Line"));
             Assert.True(pair.Equals(new UidPair(section, "ID_Line")));
+            Assert.Equal(pair.GetHashCode(), new UidPair(section, "ID_Line").GetHashCode());
             Assert.True(pair != new UidPair(section, "ID_Arc"));
             Assert.True(pair != new UidPair(sameGroupName, "ID_Line"));
         }
