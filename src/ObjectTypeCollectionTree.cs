@@ -71,11 +71,12 @@ namespace EvnoTec.ZaldeLix.Customization
 
       // A runtime exception from any lookup ends processing; types added before it stay in the
       // collection and later ones are dropped.
+      Database db = null;
       try
       {
         // Temporary entities are created in this fresh database only to ask the system for display
         // names and subtypes.
-        Database db = new Database();
+        db = new Database();
         foreach( ObjectType oType in objectTypes )
         {
           // Non-entity types go only through the alternate-name block below and then skip the
@@ -261,6 +262,10 @@ namespace EvnoTec.ZaldeLix.Customization
       catch( EvnoTec.ZaldeLix.Runtime.Exception )
       {
         // do nothing here
+      }
+      finally
+      {
+        db?.Dispose();
       }
     }
   }
