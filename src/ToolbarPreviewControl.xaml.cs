@@ -1,4 +1,5 @@
 using System.CodeDom.Compiler;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows;
@@ -18,6 +19,8 @@ namespace EvnoTec.ZaldeLix.Customization
 		private bool _contentLoaded;
 
 		public Toolbar Toolbar { get; private set; }
+
+		private static readonly HashSet<Toolbar> mFlyoutToolbarsInSearch = new HashSet<Toolbar>();
 
 		internal ToolbarItemBase SelectedItem { get; set; }
 
@@ -194,9 +197,18 @@ namespace EvnoTec.ZaldeLix.Customization
 							smallImage = toolbarButton.MenuMacroReference.macro.SmallImage;
 							largeImage = toolbarButton.MenuMacroReference.macro.LargeImage;
 						}
-						if (firstItem is ToolbarFlyout nestedFlyout)
+						// Toolbars already in the current search are skipped, so flyouts that point to
+						// each other in a cycle end the search.
+						if (firstItem is ToolbarFlyout nestedFlyout && mFlyoutToolbarsInSearch.Add(toolbar))
 						{
-							getToolbarImageForFlyout(nestedFlyout, out smallImage, out largeImage);
+							try
+							{
+								getToolbarImageForFlyout(nestedFlyout, out smallImage, out largeImage);
+							}
+							finally
+							{
+								mFlyoutToolbarsInSearch.Remove(toolbar);
+							}
 						}
 					}
 				}
