@@ -253,8 +253,9 @@ namespace EvnoTec.ZaldeLix.Customization
 
         internal override CUITVItem OnCommandListDrop(CommandListItem commandListItem, CUITVItem mouseOverTVItem, MultiSelectTreeView.TVItemOverMode overMode, MacroCloneAction macroCloneAction)
         {
-            // Dropping on the middle of this node places the new item after the last child.
-            return commandListDrop(CUIFile, QATToolbar, this, commandListItem, MultiSelectTreeView.TVItemOverMode.Middle == overMode ? getLastItem(this) : null, MultiSelectTreeView.TVItemOverMode.Middle == overMode ? MultiSelectTreeView.TVItemOverMode.Bottom : overMode, macroCloneAction);
+            // Dropping on the middle of this node places the new item after the last child; a split
+            // button passes a drop above or below it with itself as the anchor.
+            return commandListDrop(CUIFile, QATToolbar, this, commandListItem, MultiSelectTreeView.TVItemOverMode.Middle == overMode ? getLastItem(this) : mouseOverTVItem, MultiSelectTreeView.TVItemOverMode.Middle == overMode ? MultiSelectTreeView.TVItemOverMode.Bottom : overMode, macroCloneAction);
         }
 
         internal static CUITVItem commandListDrop(CustomizationSection custSection, QuickAccessToolbar quickAccessToolbar, CUITVItem parentItem, CommandListItem commandListItem, CUITVItem mouseOverTVItem, MultiSelectTreeView.TVItemOverMode overMode, MacroCloneAction macroCloneAction)
