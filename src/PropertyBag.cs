@@ -190,7 +190,7 @@ namespace EvnoTec.ZaldeLix.Customization
       }
       
       // strings may be converted to differnt types in ConvertFromString function, now for
-      // replace we need put strings to origin so string can be search another time. bug#219
+      // replace we need put strings to origin so string can be search another time.
       if (bConvert)
       {
         // Turns the edited text back into the member's own type, so the value that is written back
