@@ -196,7 +196,6 @@ namespace EvnoTec.ZaldeLix.Customization
             TemporaryOverride origOver = sourceItem.Tag as TemporaryOverride;   // the one being cloned and copied
             TemporaryOverride insOver = insPoint as TemporaryOverride;          // the one to take it's place and go after
             TemporaryOverride originalElement = null; // the original(against the copy) within the destination collection...
-            String label = null;
             TemporaryOverrideCollection surface = custSection.MenuGroup.TemporaryOverrides;
 
             if (!surface.IsNameFree(origOver.Name))
