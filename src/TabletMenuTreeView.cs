@@ -164,7 +164,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 // 2 column 1 is index 9.
                 int itemIndex = Row * columns + col;
                 // Cells past the end of the stored list get a new TabletMenuItem that is not added
-                // to the collection, so assigning a macro to one does not reach the model here.
+                // to the collection; storeCell adds it when a macro is assigned to it.
                 TabletMenuItem tabletItem = itemIndex >= tabletMenu.TabletMenuItems.Count ? new TabletMenuItem(tabletMenu) : tabletMenu.TabletMenuItems[itemIndex];
                 TabletMenuColumnTVItem columnItem = new TabletMenuColumnTVItem(tabletItem, col + 1, CUIFile);
                 Items.Add(columnItem);
@@ -190,6 +190,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 TabletMenuItem tabletItem = mouseOverTVItem.Tag as TabletMenuItem;
                 if (tabletItem != null)
                 {
+                    storeCell(tabletItem);
                     tabletItem.MacroID = macro.ElementID;
                     mouseOverTVItem.UpdateLabel();
                     return mouseOverTVItem;
@@ -210,6 +211,7 @@ namespace EvnoTec.ZaldeLix.Customization
 
                 if (blankItem != null)
                 {
+                    storeCell(blankItem);
                     blankItem.MacroID = macro.ElementID;
                     CUITVItem blankTVItem = TreeView.FindTreeViewItemByTag(blankItem, Items);
                     blankTVItem.UpdateLabel();
@@ -221,6 +223,19 @@ namespace EvnoTec.ZaldeLix.Customization
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// Adds a cell shown past the end of the stored list to the tablet menu, after the shown
+        /// cells before it, which keeps the row-by-row order.
+        /// </summary>
+        private void storeCell(TabletMenuItem cell)
+        {
+            TabletMenuItemCollection cells = (Tag as TabletMenu).TabletMenuItems;
+            foreach (CUITVItem rowItem in Parent.Items)
+                foreach (CUITVItem columnItem in rowItem.Items)
+                    if (!cells.Contains(cell) && !cells.Contains(columnItem.Tag))
+                        cells.Add(columnItem.Tag);
         }
 
         protected override void addContextMenuItems(ContextMenu cm)
