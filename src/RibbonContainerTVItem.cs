@@ -203,19 +203,17 @@ namespace EvnoTec.ZaldeLix.Customization
                 RibbonItem ribbonItem = item.Tag as RibbonItem;
                 if (ribbonItem == null) continue;
 
-                // The insert index is worked out for each item. If the insertion item keeps its
-                // index, successive items land in front of the earlier ones, so three items A, B,
-                // C at index 2 end up as C, B, A.
+                // The item is removed first, so a move within the same row never holds it twice.
+                // The index is then found from the insertion item's place in the row, so each
+                // item goes in front of it after the earlier ones and the order is kept.
+                oldParent.Items.Remove(ribbonItem);
                 int index = newParent.Items.Count; // Insert to tail.
                 if ((insertionItem != null) && (-1 != insertionItem.Index))
                 {
-                    index = insertionItem.Index;
+                    index = newParent.Items.IndexOf(insertionItem.Tag);
                 }
 
-                // The item is inserted before it is removed. When the old and new rows are the
-                // same, the list briefly holds the item twice.
                 newParent.Items.Insert(index, ribbonItem);
-                oldParent.Items.Remove(ribbonItem);
             }
             newParent.SetIsModified(); // If this is not invoked, the child items are not saved.
         }
