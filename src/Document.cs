@@ -673,9 +673,13 @@ namespace EvnoTec.ZaldeLix.Customization
             // Read from the old section so that partials it listed get reopened if they are no
             // longer open.
             var partialFiles = CUIFile.PartialCuiFiles;
+            CustomizationSection restoredCUI = null;
 
             try
             {
+                // Loaded before the old content is unhooked, so a file that cannot be read leaves
+                // the document as it was.
+                restoredCUI = new CustomizationSection(backupPath);
                 if (MainWindow.Instance != null)
                 {
                     CUIFile.MenuGroup.ShortcutKeyChanged -= MainWindow.Instance.ShortcutKeyListControl.updateItem;
@@ -684,7 +688,7 @@ namespace EvnoTec.ZaldeLix.Customization
                 }
 
                 CustomizationSection parentCUI = CUIFile.ParentCUI;
-                CUIFile = new CustomizationSection(backupPath);
+                CUIFile = restoredCUI;
                 // The loaded content keeps the section's own file, so later saves go back to the
                 // user file and not to the source.
                 CUIFile.CUIFileName = cuiFileName;
@@ -724,12 +728,14 @@ namespace EvnoTec.ZaldeLix.Customization
             }
             catch (Exception ex)
             {
+                ShowAlert(CUIFile == restoredCUI ? ex.Message : string.Format(LocalResources.GetString("IDS_UnableToOpenCustomizationFile"), backupPath));
             }
             // Runs even if the restore failed, so listeners refresh in either case.
             fireDocumentOpened(this);
 
-            // Mark all file sections modified so they all get saved
-            CUIFile.MarkAllPartsModified();
+            // Mark all file sections modified so they all get saved, once the content is restored
+            if (CUIFile == restoredCUI)
+                CUIFile.MarkAllPartsModified();
         }
 
 
