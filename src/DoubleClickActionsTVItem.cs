@@ -224,6 +224,8 @@ namespace EvnoTec.ZaldeLix.Customization
             if (doubleClickActionTVItem != null && doubleClickActionTVItem.DoubleClickAction != null)
             {
               doubleClickActionTVItem.DoubleClickAction.DoubleClickCmd = new DoubleClickCmd(doubleClickActionTVItem.DoubleClickAction, dblCmdItem.Tag);
+              // The action's command node still holds the old command, so it is built again.
+              doubleClickActionTVItem.reInitChildItems();
               if (!doubleClickActionTVItem.IsExpanded)
               {
                 doubleClickActionTVItem.IsExpanded = true;
